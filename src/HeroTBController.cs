@@ -33,7 +33,7 @@ public class HeroTBController : MonoBehaviour
         // queue by it, so names must match across clients.
         id = this.gameObject.name;
         state = this.GetComponent<Hero.State>();
-        if (state.Controller == Controller.OLHero||state.Controller == Controller.Hero)
+        if (state.Controller == Controller.OLHero||state.Controller == Controller.Man)
         {
             controller = true;
         }

@@ -130,9 +130,9 @@ public class OLFrameMain:MonoBehaviour
     //判断是不是房主
     public bool ismaster()
     {
-        // In solo mode no one is master; otherwise master means the local Olid equals the room id.
+        // Offline no one is master; otherwise master means the local Olid equals the room id.
         // Throws if room is null.
-        if(GameModelCh==GameModel.solo)return false;
+        if(GameModelCh==GameModel.OFFLine)return false;
          return olid == room.Roomid;
     }
     //注册

@@ -55,7 +55,7 @@ namespace Action
         {
             // Player and OLHero move through the Rigidbody2D in the physics step. v2 is scaled by
             // speed and step time, so (1, 0) at speed 5 moves 5 units per second.
-            if (state.Controller == Controller.PLAYER || state.Controller == Controller.OLHero)
+            if (state.Controller == Controller.Man || state.Controller == Controller.OLHero)
             {
                 if (canwalk && state.canwalk())
                 {
@@ -164,13 +164,13 @@ namespace Action
 
         public void Nattack()
         {
-            if (state.Controller == Controller.PLAYER || state.Controller == Controller.OLHero)
+            if (state.Controller == Controller.Man || state.Controller == Controller.OLHero)
             {
                 // Cancels a pending reset, so a press within 0.3 s of the last release keeps the
                 // current state.
                 CancelInvoke("reNattackevent");
             }
-            if (state.canskill(Hero.Skill.Normal))
+            if (state.canskill((int)Hero.Skill.Normal))
             {
                 inside.ASPlayAnim(Hero.Skill.Normal, Anim.Nattack);
             }
@@ -178,7 +178,7 @@ namespace Action
 
         public void reNattack()
         {
-            if (state.Controller == Controller.PLAYER || state.Controller == Controller.OLHero)
+            if (state.Controller == Controller.Man || state.Controller == Controller.OLHero)
             {
                 // Players get 0.3 s before CtMove ends; other controllers end it at once.
                 Invoke("reNattackevent", 0.3f);

@@ -23,8 +23,8 @@ namespace Action
 		{
 			if (GetComponent<OutSideEntrust> () != null) {
 				GetComponent<OutSideEntrust> ().changestate += (attack) => {
-					if (attack.Type != AttactType.Normal) {
-						// Any non-normal hit cancels the move by removing this component.
+					if (attack.Type != StateAttackType.Slowly) {
+						// Any hit but a slow cancels the move by removing this component.
 						Destroy (this);
 					}
 				};

@@ -343,7 +343,7 @@ namespace Action
             int target = FrameMain.changeStringtoInt( model.Values.getValue("target"));
             //碰撞检测
             Entity.Distance distance = new Distance();
-            distance.Tags = state.getattackTags();
+            distance.Tags = this.state.getattackTags();
             distance.V2Start = new Vector2(startx, starty);
             distance.V2End = new Vector2(endx, endy);
             distance.Tran = transform;
@@ -815,7 +815,7 @@ namespace Action
             yield return new WaitForSeconds(0.1f);
             Belong bl = Belong.Normal;
             // A caster in the normal faction sends its summon to Reds.
-            if (state.Nowbelong == NowBelong.normal || state.Nowbelong == NowBelong.Reds)
+            if (state.Nowbelong == NowBelong.Normal || state.Nowbelong == NowBelong.Reds)
             {
                 bl = Belong.Reds;
             }

@@ -183,8 +183,8 @@ namespace Bot
         /**v2end**/
         private void pdv2end()
         {
-            // None counts as red. Any other side leaves v2end at its last value.
-            if (state.Nowbelong.Equals(NowBelong.Reds) || state.Nowbelong.Equals(NowBelong.None))
+            // Normal counts as red. Any other side leaves v2end at its last value.
+            if (state.Nowbelong.Equals(NowBelong.Reds) || state.Nowbelong.Equals(NowBelong.Normal))
             {
                 v2end = new Vector2(MapSize.current.getbotend("red"), startpos.y);
             }

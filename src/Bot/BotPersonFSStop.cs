@@ -93,7 +93,7 @@ namespace Bot
         /**v2end**/
         private void pdv2end()
         {
-            if (state.Nowbelong.Equals(NowBelong.Reds) || state.Nowbelong.Equals(NowBelong.None))
+            if (state.Nowbelong.Equals(NowBelong.Reds) || state.Nowbelong.Equals(NowBelong.Normal))
             {
                 v2end = new Vector2(MapSize.current.getbotend("red"), endy);
             }

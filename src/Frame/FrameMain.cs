@@ -114,7 +114,7 @@ namespace Frame
             // Awake calls.
             this.gameObject.AddComponent<ResourcesManager>();
             this.gameObject.AddComponent<AudioManager>();
-            this.gameObject.AddComponent<Model.AudioEffect>();
+            this.gameObject.AddComponent<global::Model.AudioEffect>();
             this.gameObject.AddComponent<OLFrameMain>();
             this.gameObject.AddComponent<VOLMain>();
 

@@ -121,7 +121,7 @@ namespace Hero {
             {
                 return;
             }
-            if(stateAttack.Type == StateAttackType.Speed)
+            if(stateAttack.Type == StateAttackType.Slowly)
             {
                 if (stateAttack.Time <= 0)
                     return;

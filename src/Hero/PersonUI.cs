@@ -42,12 +42,12 @@ namespace Hero
 
         }
         /// <summary>
-        /// Only a player-type unit listens for hp and level changes; coin popups are shown only on
+        /// Only a hero-type unit listens for hp and level changes; coin popups are shown only on
         /// the unit that is the current player.
         /// </summary>
         private void LoadPerson()
         {
-            if (state.Persontype == PersonType.Player)
+            if (state.Persontype == Persontype.Hero)
             {
                 uiEntrust.uiHPchange += HPchangeShow;
                 inside.impLvcs += impLvcs;

@@ -49,7 +49,11 @@ public enum StateAttackType
     //空中连击
     Air = 3,
     //空中连击
-    Float = 4
+    Float = 4,
+    //无状态
+    None = 5,
+    //NoDown挡不住的状态
+    Skillgigg = 6
 }
 /// <summary>
 /// Values may be sent as numbers, so reordering would change meaning on existing data.

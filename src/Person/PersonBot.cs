@@ -47,7 +47,7 @@ namespace Person
                 return false;
             }
             //施法状态不能攻击
-            if (state.Nowstate != NowState.Nomal)
+            if (state.Nowstate != Nowstate.Normal)
             {
                 return false;
             }

@@ -72,7 +72,7 @@ namespace Practice
             // The prefab loads at 0.25 s and the line-up is built at 0.75 s, so spawning never
             // runs with a null prefab.
             Invoke("initPerson", 0.25f);
-            if (OLFrameMain.current.GameModelCh == GameModel.Single)
+            if (OLFrameMain.current.GameModelCh == GameModel.OFFLine)
             {
                 Invoke("init", 0.75f);
             }

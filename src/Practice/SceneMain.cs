@@ -133,7 +133,7 @@ namespace Practice
             GameOvershow.current.showpersonover(PersonManager.current.Redtrans, PersonManager.current.Bluetrans);
             personover.gameObject.SetActive(true);
             // Only local matches pause; an online match keeps running behind the panel.
-            if (OLFrameMain.current.GameModelCh == GameModel.Single)
+            if (OLFrameMain.current.GameModelCh == GameModel.OFFLine)
             {
                 Time.timeScale = 0;
             }

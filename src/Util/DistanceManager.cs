@@ -183,7 +183,7 @@ namespace Util{
         }
         /// <summary>
         /// Turns a facing-relative offset into a world point. Turn puts it in front of the fighter,
-        /// FTurn behind it, and None applies it without mirroring. Any other value returns the zero
+        /// FTurn behind it, and NoMod applies it without mirroring. Any other value returns the zero
         /// vector.
         /// </summary>
         public Vector2 PositionFindChange(Transform tran, Vector2 v2, Turn turn)
@@ -212,7 +212,7 @@ namespace Util{
                     vv2 = new Vector2(mypoint.x - v2.x, mypoint.y + v2.y);
                 }
             }
-            else if (turn == Turn.None)
+            else if (turn == Turn.NoMod)
             {
                 vv2 = new Vector2(mypoint.x + v2.x, mypoint.y + v2.y);
             }
