@@ -185,7 +185,7 @@ namespace Host
                 if (b != null)
                 {
                     Text label = g.GetComponentInChildren<Text>();
-                    sb.Append("button " + e.Key + " \"" + (label != null ? OneLine(label.text) : "") + "\"" + Pic(im) + "\n");
+                    sb.Append("button " + e.Key + " \"" + (label != null ? OneLine(label.text) : "") + "\"" + Pic(im) + Layout(g) + "\n");
                 }
                 else if (f != null) sb.Append("input " + e.Key + " \"" + OneLine(f.text) + "\"\n");
                 else if (s != null) sb.Append("slider " + e.Key + " " + s.value.ToString("0.##", CultureInfo.InvariantCulture) + "\n");
@@ -208,8 +208,18 @@ namespace Host
         private static string Pic(Image im)
         {
             if (im == null) return "";
-            return (im.sprite != null ? " [" + im.sprite.name + "]" : "") + (im.color.a <= 0 ? " (transparent)" : "");
+            return (im.sprite != null ? " [" + im.sprite.name + "]" : "") + (im.color.a <= 0 ? " (transparent)" : "")
+                + (im.color.r < 1 || im.color.g < 1 || im.color.b < 1 ? " (rgb " + F(im.color.r) + "," + F(im.color.g) + "," + F(im.color.b) + ")" : "");
         }
+
+        // A button's size and place on its parent (a canvas's origin is the screen's centre).
+        private static string Layout(GameObject g)
+        {
+            RectTransform rt = g.transform as RectTransform;
+            return rt == null ? "" : " " + F(rt.sizeDelta.x) + "x" + F(rt.sizeDelta.y) + " at " + F(rt.localPosition.x) + "," + F(rt.localPosition.y);
+        }
+
+        private static string F(float v) => v.ToString("0.##", CultureInfo.InvariantCulture);
 
         private static string OneLine(string s)
         {

@@ -339,7 +339,7 @@ namespace Setting
 
         /// <summary>
         /// True when the pointer is over one of the screen's own widgets, so a tap on them does not
-        /// move the selected control there. btnrecover is included in the list.
+        /// move the selected control there.
         /// </summary>
         private bool CheckGuiRaycastObjects()
         {
@@ -354,7 +354,7 @@ namespace Setting
             {
                 foreach (var v in list)
                 {
-                    if (v.gameObject == btnrecover.gameObject
+                    if (v.gameObject == btnreset.gameObject
                         || v.gameObject == inputout.gameObject
                         || v.gameObject == btnunlock.gameObject
                         || v.gameObject == btnreturn.gameObject
