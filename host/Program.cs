@@ -9,10 +9,10 @@ namespace Host
     /// <summary>The Unity player's part: boot, run frames at 60 a second, do the typed commands in order.</summary>
     public static class Program
     {
-        public static void Main()
+        public static void Main(string[] args)
         {
             Console.OutputEncoding = new UTF8Encoding(false);
-            GameHost.Boot();
+            GameHost.Boot(args.Length > 0 ? args[0] : null);
             Driver driver = new Driver(true);
             ConcurrentQueue<string> lines = new ConcurrentQueue<string>();
             bool ended = false;

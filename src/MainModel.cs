@@ -66,7 +66,7 @@ public class MainModel : MonoBehaviour
         {
             return;
         }
-        string[] roomls = rooms.Split('#');
+        string[] roomls = rooms.Split(',');
 
         for (int i = 0; i < roomls.Length; i++)
         {
