@@ -188,10 +188,12 @@ namespace Host
                     sb.Append("button " + e.Key + " \"" + (label != null ? OneLine(label.text) : "") + "\"" + Pic(im) + Layout(g) + "\n");
                 }
                 else if (f != null) sb.Append("input " + e.Key + " \"" + OneLine(f.text) + "\"\n");
-                else if (s != null) sb.Append("slider " + e.Key + " " + s.value.ToString("0.##", CultureInfo.InvariantCulture) + "\n");
+                else if (s != null) sb.Append("slider " + e.Key + " " + s.value.ToString("0.##", CultureInfo.InvariantCulture) + Pic(g.GetComponentInChildren<Image>()) + "\n");
                 else if (InControl(g.transform.parent)) continue;
                 else if (t != null) sb.Append("text " + e.Key + ": " + OneLine(t.text) + "\n");
                 else if (im != null && im.sprite != null) sb.Append("image " + e.Key + Pic(im) + "\n");
+                else if (g.GetComponent<SpriteRenderer>() is SpriteRenderer r && r.sprite != null)
+                    sb.Append("sprite " + e.Key + " [" + r.sprite.name + "] at " + F(g.transform.position.x) + "," + F(g.transform.position.y) + "\n");
             }
         }
 
