@@ -81,7 +81,6 @@ namespace Host
             btnshs.AddComponent<Image>();
             btnshs.AddComponent<Button>();
             btnshs.AddComponent<Shop.btnShop>();
-            Ui.Image(btnshs.transform, "pic");
             Ui.Text(btnshs.transform, "name");
             Resources.Register("UIshow/Shop/btnshs", btnshs);
 
@@ -99,7 +98,6 @@ namespace Host
             body.AddComponent<Image>();
             body.AddComponent<Button>();
             body.AddComponent<Shop.btnShopbody>();
-            Ui.Image(body.transform, "pic");
             Resources.Register("UIshow/Shop/btnbodys", body);
 
             GameObject kd = new GameObject("personkd");

@@ -35,8 +35,8 @@ namespace Entity
         public string Value { get { return value; } }
 
         /// <summary>
-        /// 商品列表按钮 (prefab UIshow/Shop/btnshs): a Button with children "pic" (Image) and
-        /// "name" (Text). A click opens the item's buy panel.
+        /// 商品列表按钮 (prefab UIshow/Shop/btnshs): a Button whose Image shows the item's picture,
+        /// with child "name" (Text). A click opens the item's buy panel.
         /// </summary>
         public class btnShop : MonoBehaviour
         {
@@ -45,7 +45,7 @@ namespace Entity
             public void init(Shop shop)
             {
                 this.shop = shop;
-                transform.Find("pic").GetComponent<Image>().sprite = FileReadManager.readPicfile(shop.Pic);
+                GetComponent<Image>().sprite = FileReadManager.readPicfile(shop.Pic);
                 transform.Find("name").GetComponent<Text>().text = shop.Name;
                 GetComponent<Button>().onClick.AddListener(btnshowtitle);
             }
@@ -129,8 +129,8 @@ namespace Entity
         }
 
         /// <summary>
-        /// 已有装备 (prefab UIshow/Shop/btnbodys): a Button with child "pic" (Image). A click opens
-        /// the item's sell panel.
+        /// 已有装备 (prefab UIshow/Shop/btnbodys): a Button whose Image shows the item's picture. A
+        /// click opens the item's sell panel.
         /// </summary>
         public class btnShopbody : MonoBehaviour
         {
@@ -139,7 +139,7 @@ namespace Entity
             public void init(Shop shop)
             {
                 this.shop = shop;
-                transform.Find("pic").GetComponent<Image>().sprite = FileReadManager.readPicfile(shop.Pic);
+                GetComponent<Image>().sprite = FileReadManager.readPicfile(shop.Pic);
                 GetComponent<Button>().onClick.AddListener(btnshowtitle2);
             }
 
