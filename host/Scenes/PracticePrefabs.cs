@@ -6,12 +6,13 @@ using Person;
 using PersonForm;
 using Practice;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 namespace Host
 {
     /// <summary>The prefabs the match loads: map, fighters, towers, minimap icons, map extras, floating
-    /// number, banner, shop entries, result line, flyer and skill-range marker.</summary>
+    /// number, banner, shop entries, result line and pictures, return-to-menu panel, flyer and skill-range marker.</summary>
     public static class PracticePrefabs
     {
         public static void Register()
@@ -107,6 +108,14 @@ namespace Host
             Ui.Text(kd.transform, "kill");
             Ui.Text(kd.transform, "dead");
             Resources.Register("UIshow/personkd", kd);
+
+            // The result pictures, and the return-to-menu confirmation: nothing in the game's code handles it, so
+            // its button loads the menu with time running again, as wired in the editor.
+            Resources.Register("UIshow/winner", new Sprite("winner"));
+            Resources.Register("UIshow/loster", new Sprite("loster"));
+            GameObject back = new GameObject("returnmenu");
+            Ui.Button(back.transform, "btnconfirm", "确定").onClick.AddListener(() => { Time.timeScale = 1; SceneManager.LoadScene("Menu"); });
+            Resources.Register("UIshow/returnmenu", back);
 
             Engine.EndAssets();
         }

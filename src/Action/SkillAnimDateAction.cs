@@ -814,8 +814,8 @@ namespace Action
         {
             yield return new WaitForSeconds(0.1f);
             Belong bl = Belong.Normal;
-            // A caster in the normal faction sends its summon to Reds.
-            if (state.Nowbelong == NowBelong.Normal || state.Nowbelong == NowBelong.Reds)
+            // A red caster sends its summon to Reds.
+            if (state.Nowbelong == NowBelong.Red || state.Nowbelong == NowBelong.Reds)
             {
                 bl = Belong.Reds;
             }

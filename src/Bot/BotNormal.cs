@@ -183,8 +183,8 @@ namespace Bot
         /**v2end**/
         private void pdv2end()
         {
-            // Normal counts as red. Any other side leaves v2end at its last value.
-            if (state.Nowbelong.Equals(NowBelong.Reds) || state.Nowbelong.Equals(NowBelong.Normal))
+            // Any other side leaves v2end at its last value.
+            if (state.Nowbelong.Equals(NowBelong.Reds) || state.Nowbelong.Equals(NowBelong.Red))
             {
                 v2end = new Vector2(MapSize.current.getbotend("red"), startpos.y);
             }

@@ -93,7 +93,7 @@ namespace Bot
         /**v2end**/
         private void pdv2end()
         {
-            if (state.Nowbelong.Equals(NowBelong.Reds) || state.Nowbelong.Equals(NowBelong.Normal))
+            if (state.Nowbelong.Equals(NowBelong.Reds) || state.Nowbelong.Equals(NowBelong.Red))
             {
                 v2end = new Vector2(MapSize.current.getbotend("red"), endy);
             }

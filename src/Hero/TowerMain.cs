@@ -39,6 +39,9 @@ namespace Hero
             state = gameObject.AddComponent<State>();
             gameObject.AddComponent<Self>();
             gameObject.AddComponent<DistanceManager>();
+            gameObject.AddComponent<AnimAction>();
+            gameObject.AddComponent<CDTime>();
+            gameObject.AddComponent<AttackAction>();
 
             gameObject.AddComponent<AudioAction>();
             gameObject.AddComponent<FlyerAction>();
@@ -61,12 +64,14 @@ namespace Hero
             gameObject.AddComponent<InSide>();
             gameObject.AddComponent<OutSide>();
             gameObject.AddComponent<PersonUI>();
+            gameObject.AddComponent<SkillAnimCenterAction>();
         }
 
         //服务器发起初始化
         public void initset(Belong belong, Controller collor, string path)
         {
             this.GetComponent<SelfForm>().init(path);
+            state.Controller = collor;
             switch (belong)
             {
                 case Belong.Reds:
@@ -89,6 +94,8 @@ namespace Hero
             state.Belong = Belong.Reds;
             state.Nowbelong = NowBelong.Reds;
             state.Persontype = Persontype.Tower;
+            gameObject.AddComponent<ControllerAction>();
+            gameObject.AddComponent<Bot.BotTankTS>();
             PersonUI personui = GetComponent<PersonUI>();
             personui.setslidercolor();
             followmap = ShowMapCanvas.current.inittower(transform, Color.red);
@@ -101,6 +108,8 @@ namespace Hero
             state.Belong = Belong.Blues;
             state.Nowbelong = NowBelong.Blues;
             state.Persontype = Persontype.Tower;
+            gameObject.AddComponent<ControllerAction>();
+            gameObject.AddComponent<Bot.BotTankTS>();
             //设置滚动条的颜色 - 血条
             PersonUI personui = GetComponent<PersonUI>();
             personui.setslidercolor();

@@ -73,10 +73,11 @@ namespace UnityEngine
             Time.time = (float)now;
             Time.deltaTime = dt;
             Input.NextFrame();
-            foreach (var b in Behaviours(true)) if (b.awoken && !b.started && b.isActiveAndEnabled) { b.started = true; Call(b, "Start"); }
-            Phase("Update");
-            if (dt > 0) Phase("FixedUpdate");
-            Phase("LateUpdate");
+            var all = Behaviours(true);
+            foreach (var b in all) if (b.awoken && !b.started && b.isActiveAndEnabled) { b.started = true; Call(b, "Start"); }
+            Phase(all, "Update");
+            if (dt > 0) Phase(all, "FixedUpdate");
+            Phase(all, "LateUpdate");
             RunInvokes();
             RunCoroutines();
             foreach (var d in destroys.ToArray())
@@ -85,9 +86,17 @@ namespace UnityEngine
             if (pendingScene != null) { string s = pendingScene; pendingScene = null; LoadScene(s); }
         }
 
-        static void Phase(string m)
+        // One list of behaviours a frame; per phase, which types have the method (most have none).
+        static readonly Dictionary<string, Dictionary<Type, MethodInfo>> phaseMethods = new Dictionary<string, Dictionary<Type, MethodInfo>>();
+        static void Phase(List<MonoBehaviour> all, string m)
         {
-            foreach (var b in Behaviours(true)) if (b.started && b.isActiveAndEnabled) Call(b, m);
+            if (!phaseMethods.TryGetValue(m, out var byType)) phaseMethods[m] = byType = new Dictionary<Type, MethodInfo>();
+            foreach (var b in all)
+            {
+                Type t = b.GetType();
+                if (!byType.TryGetValue(t, out var mi)) byType[t] = mi = Find(t, m);
+                if (mi != null && b.started && b.isActiveAndEnabled) Call(b, m);
+            }
         }
 
         static List<MonoBehaviour> Behaviours(bool activeOnly)
