@@ -177,6 +177,7 @@ namespace Host
             foreach (KeyValuePair<string, GameObject> e in Walk())
             {
                 GameObject g = e.Value;
+                Fighter(sb, e.Key, g);
                 Image im = g.GetComponent<Image>();
                 Button b = g.GetComponent<Button>();
                 InputField f = g.GetComponent<InputField>();
@@ -191,10 +192,22 @@ namespace Host
                 else if (s != null) sb.Append("slider " + e.Key + " " + s.value.ToString("0.##", CultureInfo.InvariantCulture) + Pic(g.GetComponentInChildren<Image>()) + "\n");
                 else if (InControl(g.transform.parent)) continue;
                 else if (t != null) sb.Append("text " + e.Key + ": " + OneLine(t.text) + "\n");
+                else if (g.GetComponent<ETCButton>() != null || g.GetComponent<ETCJoystick>() != null) sb.Append("touch " + e.Key + Pic(im) + Layout(g) + "\n");
                 else if (im != null && im.sprite != null) sb.Append("image " + e.Key + Pic(im) + "\n");
                 else if (g.GetComponent<SpriteRenderer>() is SpriteRenderer r && r.sprite != null)
                     sb.Append("sprite " + e.Key + " [" + r.sprite.name + "] at " + F(g.transform.position.x) + "," + F(g.transform.position.y) + "\n");
             }
+        }
+
+        // A hero, minion or tower once its file is read: its name, side, state, health, level, place and facing.
+        private static void Fighter(StringBuilder sb, string path, GameObject g)
+        {
+            Hero.Self self = g.GetComponent<Hero.Self>();
+            Hero.State state = g.GetComponent<Hero.State>();
+            if (self == null || state == null || self.getLv() == 0) return;
+            sb.Append("fighter " + path + " " + g.GetComponent<PersonForm.SelfForm>().getpersonName() + " " + state.Belong + " " + state.Nowstate
+                + " HP " + F(self.getHp()) + "/" + F(self.getHpT()) + " Lv " + self.getLv() + " at " + F(g.transform.position.x) + "," + F(g.transform.position.y)
+                + (g.transform.rotation.y != 0 ? " facing left" : " facing right") + "\n");
         }
 
         // A button's or input's own texts and pictures are shown on its line.

@@ -374,9 +374,8 @@ namespace Hero
             {
                 return;
             }
-            // The lookup uses the level before the increment.
-            LvcsB = FrameMain.changeStringtoInt(LvcssmapT.getValue("" + Lv));
             Lv++;
+            LvcsB = FrameMain.changeStringtoInt(LvcssmapT.getValue("" + Lv));
             HPTotal += HPimp;
             AD += ADimp;
             AP += APimp;
@@ -457,6 +456,7 @@ namespace Hero
                 // here.
                 if (online && master)
                 {
+                    state.Nowstate = Nowstate.Dead;
                     HeroState hs = new HeroState();
                     hs.Actionid = "destory";
                     OLController(hs);
@@ -747,6 +747,7 @@ namespace Hero
             state.Nowstate = Nowstate.Normal;
             GetComponent<SkillAnimCenterAction>().playrecover();
             state.becomereconver();
+            OLFrameMain.current.addTran(transform, gameObject.name);
         }
 
     }

@@ -24,9 +24,9 @@ namespace Util{
         }
         private Collider2D[] getTransformAll(Distance distance)
         {
-            // A nonzero rotation.y is read as facing left, so the area mirrors across x. The
-            // Distance values themselves are overwritten, so running this twice on the same
-            // Distance flips the area back.
+            // A nonzero rotation.y is read as facing left, so the area mirrors across x, on a
+            // copy so the caller's Distance keeps its facing-relative values.
+            distance = new Distance(distance.Tran, distance.V2Start, distance.V2End, distance.Layers);
             if (distance.Tran.rotation.y != 0)
             {
                 distance.V2Start = new Vector2(-1 * distance.V2Start.x, distance.V2Start.y);
@@ -67,7 +67,8 @@ namespace Util{
         /// </summary>
         public void showeffectfw(Distance distance)
         {
-            // Mirrors the Distance in place, the same way the area query does.
+            // Mirrors a copy of the Distance, the same way the area query does.
+            distance = new Distance(distance.Tran, distance.V2Start, distance.V2End, distance.Layers);
             if (distance.Tran.rotation.y != 0)
             {
                 distance.V2Start = new Vector2(-1 * distance.V2Start.x, distance.V2Start.y);

@@ -119,9 +119,16 @@ namespace UnityEngine
         public Vector2 offset { get; set; }
     }
 
+    /// <summary>MovePosition moves its object, each axis as far as its boxes do not enter a box of an
+    /// object without a Rigidbody2D (a wall: the map's edges stop a walking or pushed fighter).</summary>
     public sealed class Rigidbody2D : Component
     {
-        public void MovePosition(Vector2 position) => transform.position = new Vector3(position.x, position.y, transform.position.z);
+        public void MovePosition(Vector2 position)
+        {
+            Vector3 p = transform.position;
+            transform.position = p = p + (Vector3)Physics2D.Reach(this, new Vector2(position.x - p.x, 0));
+            transform.position = p + (Vector3)Physics2D.Reach(this, new Vector2(0, position.y - p.y));
+        }
     }
 
     public static class Physics2D
@@ -132,18 +139,44 @@ namespace UnityEngine
             float x0 = Math.Min(pointA.x, pointB.x), x1 = Math.Max(pointA.x, pointB.x);
             float y0 = Math.Min(pointA.y, pointB.y), y1 = Math.Max(pointA.y, pointB.y);
             var l = new List<Collider2D>();
-            foreach (var g in Engine.objects.ToArray())
+            foreach (var box in Boxes())
             {
-                if (g.destroyed || !g.activeInHierarchy) continue;
-                foreach (var box in g.GetComponents<BoxCollider2D>())
-                {
-                    if (!box.enabled) continue;
-                    Vector3 c = g.transform.TransformPoint(box.offset), s = g.transform.lossyScale;
-                    float hx = Math.Abs(box.size.x * s.x) / 2, hy = Math.Abs(box.size.y * s.y) / 2;
-                    if (c.x - hx <= x1 && c.x + hx >= x0 && c.y - hy <= y1 && c.y + hy >= y0) l.Add(box);
-                }
+                var (c, hx, hy) = Bounds(box);
+                if (c.x - hx <= x1 && c.x + hx >= x0 && c.y - hy <= y1 && c.y + hy >= y0) l.Add(box);
             }
             return l.ToArray();
+        }
+
+        static IEnumerable<BoxCollider2D> Boxes()
+        {
+            foreach (var g in Engine.objects.ToArray())
+                if (!g.destroyed && g.activeInHierarchy)
+                    foreach (var box in g.GetComponents<BoxCollider2D>()) if (box.enabled) yield return box;
+        }
+
+        static (Vector3 c, float hx, float hy) Bounds(BoxCollider2D box)
+        {
+            Vector3 s = box.transform.lossyScale;
+            return (box.transform.TransformPoint(box.offset), Math.Abs(box.size.x * s.x) / 2, Math.Abs(box.size.y * s.y) / 2);
+        }
+
+        // How far body's boxes get of a move by d along one axis: they stop at a wall box they were not in.
+        internal static Vector2 Reach(Rigidbody2D body, Vector2 d)
+        {
+            foreach (var own in body.GetComponents<BoxCollider2D>())
+            {
+                if (!own.enabled) continue;
+                var (c, hx, hy) = Bounds(own);
+                foreach (var wall in Boxes())
+                {
+                    if (wall.GetComponent<Rigidbody2D>() is not null) continue;
+                    var (w, wx, wy) = Bounds(wall);
+                    if (Math.Abs(c.x - w.x) < hx + wx - 1e-3f && Math.Abs(c.y - w.y) < hy + wy - 1e-3f) continue;
+                    if (Math.Abs(c.x + d.x - w.x) >= hx + wx || Math.Abs(c.y + d.y - w.y) >= hy + wy) continue;
+                    d = d.x != 0 ? new Vector2(w.x - c.x - Math.Sign(d.x) * (wx + hx), 0) : new Vector2(0, w.y - c.y - Math.Sign(d.y) * (wy + hy));
+                }
+            }
+            return d;
         }
     }
 }
