@@ -116,6 +116,15 @@ public class SocketClient : MonoBehaviour
         // Header is Olid|counter#, so the receiving side sees a unique id even for identical
         // commands.
         str = OLFrameMain.current.Olid+'|'+inindex+"#" + str;
+        // The counter wraps to 0 after 1000001, so ids repeat only after about a million sends.
+        if (inindex > 1000000)
+        {
+            inindex = 0;
+        }
+        else
+        {
+            inindex++;
+        }
         byte[] result = new byte[4096];
         try
         {
@@ -137,15 +146,6 @@ public class SocketClient : MonoBehaviour
                 }
                 catch { }
             }
-        }
-        // The counter wraps to 0 after 1000001, so ids repeat only after about a million sends.
-        if (inindex > 1000000)
-        {
-            inindex = 0;
-        }
-        else
-        {
-            inindex++;
         }
     }
     /// <summary>

@@ -129,10 +129,8 @@ public class SocketClientMethod : MonoBehaviour
                     RoomSeat myroomseat = JsonConvert.DeserializeObject<RoomSeat>(object3[j]);
                     myroomseats1.Add(myroomseat);
                 }
-                // Queued before Roomseats is assigned, so Update on the main thread may read the
-                // old list.
-                methodquery.Enqueue(strs[0]);
                 OLFrameMain.current.Roomseats = myroomseats1;
+                methodquery.Enqueue(strs[0]);
                 break;
             case "practiclechange":
                 methodquery.Enqueue(strs[0]);

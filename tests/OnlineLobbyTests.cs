@@ -16,7 +16,7 @@ namespace Tests
     public class OnlineLobbyTests
     {
         /// <summary>A second player on loopback speaking the game's datagrams: length, then "id|counter#command|args".</summary>
-        private sealed class Raw : IDisposable
+        internal sealed class Raw : IDisposable
         {
             private readonly Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
             private int n;
@@ -57,7 +57,7 @@ namespace Tests
         }
 
         // Frames until the condition holds (the replies come on the socket threads), at most about 5 s.
-        private static void Until(Driver d, Func<bool> cond)
+        internal static void Until(Driver d, Func<bool> cond)
         {
             for (int i = 0; i < 500 && !cond(); i++)
             {

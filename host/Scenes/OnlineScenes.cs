@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 namespace Host
 {
-    /// <summary>The online scenes olConnect and olMenu with the prefabs they load (UIshow/online/...), and olPractice (empty until its issue).</summary>
+    /// <summary>The online scenes olConnect, olMenu and olPractice (the Practice scene's objects) with the prefabs they load (UIshow/online/...).</summary>
     public static class OnlineScenes
     {
         public static void Register()
@@ -30,7 +30,8 @@ namespace Host
                 room.btnclose = Ui.Button(canvas, "btnclose", "返回");
                 room.btnchose = Ui.Obj(canvas, "btnchose").transform;
             });
-            Engine.RegisterScene("olPractice", () => { });
+            // The online match has the same objects as the offline one.
+            Engine.RegisterScene("olPractice", PracticeScene.Build);
 
             Engine.BeginAssets();
             // The server and the client on one object; SocketClient keeps it across scenes and adds its two helpers.
@@ -100,6 +101,22 @@ namespace Host
             rs.btnbot = Ui.Button(seat.transform, "btnbot", "电脑");
             rs.btnbotclose = Ui.Button(seat.transform, "btnbotclose", "移除电脑");
             Resources.Register("UIshow/online/roomseat", seat);
+
+            // The hero choice in the room: the tiles, the chosen hero's picture and name, one state box per seat, the lock button.
+            GameObject choose = new GameObject("btnchoose");
+            ChooseModel cho = choose.AddComponent<ChooseModel>();
+            cho.chooseview = Ui.Obj(choose.transform, "chooseview").transform;
+            cho.transelect = Ui.Image(choose.transform, "transelect").transform;
+            Ui.Text(cho.transelect, "Text");
+            cho.tranpersonstate = Ui.Obj(choose.transform, "tranpersonstate").transform;
+            cho.btnlock = Ui.Button(choose.transform, "btnlock", "锁定");
+            Resources.Register("UIshow/online/btnchoose", choose);
+
+            // One seat's state box (its picture lets show list it with its colour) and the seat's id.
+            GameObject personstate = new GameObject("personstate");
+            personstate.AddComponent<Image>().sprite = new Sprite("personstate");
+            Ui.Text(personstate.transform, "Text");
+            Resources.Register("UIshow/online/personstate", personstate);
             Engine.EndAssets();
         }
     }

@@ -16,7 +16,7 @@ namespace Host
             PracticePrefabs.Register();
         }
 
-        private static void Build()
+        internal static void Build()
         {
             Ui.MainCamera();
             Transform canvas = Ui.Canvas();

@@ -53,7 +53,7 @@ namespace Hero
                 heroState.Suitname = attack.Suitname;
                 OLController(heroState);
             }
-            else
+            else if (!online)
             {
                 if (hurtForNattack != null)
                 {
@@ -99,7 +99,7 @@ namespace Hero
                 heroState.Suitname = attack.Suitname;
                 OLController(heroState);
             }
-            else
+            else if (!online)
             {
                 if (hurtForSkill != null)
                 {

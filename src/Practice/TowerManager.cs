@@ -139,6 +139,8 @@ namespace Practice
             if (OLFrameMain.current.GameModelCh == GameModel.ONLine)
             {
                 OLFrameMain.current.addTran(ga.transform, ga.name);
+                ga.AddComponent<HeroTBController>();
+                ga.AddComponent<HeroStateController>();
             }
             if (belong == Belong.Reds)
             {
