@@ -17,15 +17,15 @@ namespace Tests
 {
     public class BotsTests
     {
-        /// <summary>An offline classic match with the player on yan, 2 s after the scene loaded.</summary>
-        private static Driver Match()
+        /// <summary>An offline classic match with the player on yan (or the hero given), 2 s after the scene loaded.</summary>
+        private static Driver Match(string hero = "yan")
         {
             Driver d = Play.Boot();
             d.Frames(1);
             FrameMain.current.GameModel = "level_classic";
             FrameMain.current.GameModelType = 1;
             FrameMain.current.Maperson = XMLUtil.ReadChooseMessage().Select(m => m.getValue("name")).ToList();
-            FrameMain.current.Personchoose = "yan";
+            FrameMain.current.Personchoose = hero;
             SceneManager.LoadScene("Practice");
             d.Wait(2);
             return d;
@@ -110,7 +110,7 @@ namespace Tests
             blue.GetComponent<OutSideEntrust>().hurtForNattack += a => hitters.Add(a.Transform);
             blue.position = red[0].position + new Vector3(0.5f, 0, 0);
             d.Wait(1);
-            Assert.Contains(red[0], hitters);
+            Assert.Contains(hitters, h => ReferenceEquals(h, red[0]));
 
             // A tower lost: its message in the kill feed, and the other side's next wave is stronger.
             Hit(red[0], 100000);
@@ -267,6 +267,24 @@ namespace Tests
             Assert.True(pb.canback(null));
             Assert.False(pb.canback(enemy));
             Assert.False(pb.canback(null));
+        }
+
+        [Fact]
+        public void YingsShadowCloneWalksAsABotOnThePlayersSideUntilItsTimeRunsOut()
+        {
+            Driver d = Match("ying");
+            d.Execute("key O");
+            d.Wait(1);
+            GameObject clone = Engine.Objects().Single(g => g.GetComponent<Bot.BotPersonFS>() != null);
+            State state = clone.GetComponent<State>();
+            Assert.Equal(("ying", Belong.Red, "red", Persontype.Normal), (clone.GetComponent<SelfForm>().getpersonName(), state.Belong, clone.tag, state.Persontype));
+            // It walks toward the blue end, and is gone 6 s (the skill's value) after its bot began.
+            float x = clone.transform.position.x;
+            d.Wait(5.4f);
+            Assert.True(clone.transform.position.x > x + 5 && clone.GetComponent<Self>().getHp() > 0);
+            d.Wait(0.7f);
+            Assert.True(clone == null);
+            Assert.DoesNotContain(Play.Lines, l => l.StartsWith("error"));
         }
     }
 }

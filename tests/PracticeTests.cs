@@ -78,7 +78,7 @@ namespace Tests
             Assert.Equal(Controller.Man, player.GetComponent<State>().Controller);
             Assert.Contains(MapSize.current.Redperson, p => (Vector2)player.position == new Vector2(FrameMain.changeStringtoFloat(p.getValue("x")), FrameMain.changeStringtoFloat(p.getValue("y"))));
             Assert.Equal(Color.yellow, player.GetComponent<UIPersonForm>().Hpsliderfill.GetComponent<Image>().color);
-            Assert.Equal(player, Camera.main.GetComponent<CameraFollow>().getfollowtran());
+            Assert.Same(player, Camera.main.GetComponent<CameraFollow>().getfollowtran());
             Assert.Equal(player.position.x, Camera.main.transform.position.x);
             Assert.All(heroes.Where(h => h != player), h => Assert.NotNull(h.GetComponent<BotNormal>()));
             Assert.Equal(2, PersonManager.current.Redtrans.Count);
@@ -157,7 +157,7 @@ namespace Tests
                 Assert.Equal(4, all.Select(Name).Distinct().Count());
                 Transform player = FrameMain.current.PlayerTrans;
                 Assert.Equal(hero, Name(player));
-                Assert.Contains(player, PersonManager.current.Redtrans);
+                Assert.Contains(PersonManager.current.Redtrans, t => ReferenceEquals(t, player));
                 Assert.Single(all, t => t.GetComponent<State>().Controller == Controller.Man);
             }
         }
