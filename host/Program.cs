@@ -1,3 +1,4 @@
+// Stand-in for the Unity player (not Unity's code): the start program that boots the game and runs its frames.
 using System;
 using System.Collections.Concurrent;
 using System.Text;

@@ -286,5 +286,28 @@ namespace Tests
             Assert.True(clone == null);
             Assert.DoesNotContain(Play.Lines, l => l.StartsWith("error"));
         }
+
+        [Fact]
+        public void ShuisWaterSpiritStandsOnThePlayersSideHitsWhatComesNearUntilItsTimeRunsOut()
+        {
+            Driver d = Match("shui");
+            d.Execute("key O");
+            d.Wait(1);
+            GameObject spirit = Engine.Objects().Single(g => g.GetComponent<Bot.BotPersonFSStop>() != null);
+            State state = spirit.GetComponent<State>();
+            Assert.Equal(("shuiling", Belong.Reds, "reds", Persontype.Normal), (spirit.GetComponent<SelfForm>().getpersonName(), state.Belong, spirit.tag, state.Persontype));
+            // A blue hero put next to it is hit; it never moves, and is gone 8 s (the skill's time) after its bot began.
+            Vector3 at = spirit.transform.position;
+            Transform blue = PersonManager.current.Bluetrans[0];
+            List<Transform> hitters = new List<Transform>();
+            blue.GetComponent<OutSideEntrust>().hurtForNattack += a => hitters.Add(a.Transform);
+            blue.position = at + new Vector3(0.5f, 0, 0);
+            d.Wait(7.3f);
+            Assert.Contains(hitters, h => ReferenceEquals(h, spirit.transform));
+            Assert.True((Vector2)spirit.transform.position == (Vector2)at && spirit.GetComponent<Self>().getHp() > 0);
+            d.Wait(1f);
+            Assert.True(spirit == null);
+            Assert.DoesNotContain(Play.Lines, l => l.StartsWith("error"));
+        }
     }
 }

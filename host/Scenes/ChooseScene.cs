@@ -1,3 +1,4 @@
+// Stand-in for the editor-made scenes and prefabs (not the game's own files): built in code for the engine stand-in.
 using Choose;
 using UnityEngine;
 using UnityEngine.UI;
