@@ -18,18 +18,7 @@ namespace Tests
     public class BotsTests
     {
         /// <summary>An offline classic match with the player on yan (or the hero given), 2 s after the scene loaded.</summary>
-        private static Driver Match(string hero = "yan")
-        {
-            Driver d = Play.Boot();
-            d.Frames(1);
-            FrameMain.current.GameModel = "level_classic";
-            FrameMain.current.GameModelType = 1;
-            FrameMain.current.Maperson = XMLUtil.ReadChooseMessage().Select(m => m.getValue("name")).ToList();
-            FrameMain.current.Personchoose = hero;
-            SceneManager.LoadScene("Practice");
-            d.Wait(2);
-            return d;
-        }
+        private static Driver Match(string hero = "yan") => Play.Match(hero, 2);
 
         private static List<State> Units(Persontype type) =>
             Engine.Objects().Select(g => g.GetComponent<State>()).Where(s => s != null && s.Persontype == type && s.Nowstate != Nowstate.Dead).ToList();

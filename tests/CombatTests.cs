@@ -19,19 +19,15 @@ namespace Tests
         /// taken out so that every fighter stands where a test puts it.</summary>
         private static Driver Match(string hero, string btnsize = null, string btnpos = null)
         {
-            Driver d = Play.Boot();
-            d.Frames(1);
-            if (btnsize != null)
+            // bots spawn at 0.9 s and pick their items at 1.4 s
+            Driver d = Play.Match(hero, 1.6f, setup: () =>
             {
-                PlayerPrefs.SetString("btnsize", btnsize);
-                PlayerPrefs.SetString("btnpos", btnpos);
-            }
-            FrameMain.current.GameModel = "level_classic";
-            FrameMain.current.GameModelType = 1;
-            FrameMain.current.Maperson = XMLUtil.ReadChooseMessage().Select(m => m.getValue("name")).ToList();
-            FrameMain.current.Personchoose = hero;
-            SceneManager.LoadScene("Practice");
-            d.Wait(1.6f); // bots spawn at 0.9 s and pick their items at 1.4 s
+                if (btnsize != null)
+                {
+                    PlayerPrefs.SetString("btnsize", btnsize);
+                    PlayerPrefs.SetString("btnpos", btnpos);
+                }
+            });
             foreach (Transform t in PersonManager.current.Trans)
             {
                 Object.Destroy(t.GetComponent<Bot.BotNormal>());

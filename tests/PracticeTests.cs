@@ -19,18 +19,7 @@ namespace Tests
     public class PracticeTests
     {
         /// <summary>Loads Practice as the menu and choose screens leave it: mode, hero list and chosen hero set.</summary>
-        private static Driver Match(string level, string hero)
-        {
-            Driver d = Play.Boot();
-            d.Frames(1);
-            FrameMain.current.GameModel = level;
-            FrameMain.current.GameModelType = 1;
-            FrameMain.current.Maperson = XMLUtil.ReadChooseMessage().Select(m => m.getValue("name")).ToList();
-            FrameMain.current.Personchoose = hero;
-            SceneManager.LoadScene("Practice");
-            d.Wait(1.5f);
-            return d;
-        }
+        private static Driver Match(string level, string hero) => Play.Match(hero, 1.5f, level);
 
         private static string Name(Transform t) => t.GetComponent<SelfForm>().getpersonName();
 

@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using Frame;
 using Host;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using Util;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -20,6 +24,22 @@ namespace Tests
             List<string> lines = Lines = new List<string>();
             Engine.Out = l => { lock (lines) lines.Add(l); };
             return new Driver(false);
+        }
+
+        /// <summary>Loads Practice as the menu and choose screens leave it (mode, hero list, chosen hero), then lets
+        /// the given game time pass; settings a test saves before the load go in setup.</summary>
+        public static Driver Match(string hero, float seconds, string level = "level_classic", System.Action setup = null)
+        {
+            Driver d = Boot();
+            d.Frames(1);
+            setup?.Invoke();
+            FrameMain.current.GameModel = level;
+            FrameMain.current.GameModelType = 1;
+            FrameMain.current.Maperson = XMLUtil.ReadChooseMessage().Select(m => m.getValue("name")).ToList();
+            FrameMain.current.Personchoose = hero;
+            SceneManager.LoadScene("Practice");
+            d.Wait(seconds);
+            return d;
         }
 
         /// <summary>Boots and goes from the title to the main menu.</summary>
