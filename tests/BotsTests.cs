@@ -87,6 +87,10 @@ namespace Tests
             Driver d = Match();
             List<Transform> red = Towers(Belong.Reds);
             Assert.Equal(3, red.Count);
+            // A tower's form names no skill anims: asked for one, it plays nothing.
+            Action.AnimAction anim = red[0].GetComponent<Action.AnimAction>();
+            Assert.Null(anim.getAnimString(Action.Anim.Skill1));
+            anim.PlayByID(Skill.Skill1, Action.Anim.Skill1);
             // A tower hit by one attacker takes a fifth of the damage (TowerDDPManager).
             Self front = red[0].GetComponent<Self>();
             float full = front.getHp();
@@ -256,6 +260,26 @@ namespace Tests
             Assert.True(pb.canback(null));
             Assert.False(pb.canback(enemy));
             Assert.False(pb.canback(null));
+        }
+
+        [Fact]
+        public void BotThatFullEquipmentRefusedBuysOnceASlotIsFree()
+        {
+            Match();
+            Transform bot = PersonManager.current.Redtrans.First(t => t != FrameMain.current.PlayerTrans);
+            ShopPerson shop = bot.GetComponent<ShopPerson>();
+            // With 1500 gold a bot has bought at most three of its four items.
+            Assert.InRange(shop.Shopbzlist.Count, 0, 3);
+            while (shop.Shopbzlist.Count < 4) shop.addzbs("item1");
+            bot.GetComponent<PersonMain>().Random = 3;
+            InSideEntrust inside = bot.GetComponent<InSideEntrust>();
+            inside.ASImpCoin(100000);
+            inside.ASImpCoin(1);
+            Assert.Equal(4, shop.Shopbzlist.Count);
+            // At the next gold it gets, the bot buys its next item into a freed slot.
+            shop.removezbs("item1");
+            inside.ASImpCoin(1);
+            Assert.Equal(4, shop.Shopbzlist.Count);
         }
 
         [Fact]

@@ -212,7 +212,7 @@ namespace Tests
             // Knocked down, it cannot strike back; once up, it can.
             Put(Enemy, 1, 0, true);
             Enemy.GetComponent<InSideEntrust>().ASNattack();
-            d.Wait(0.5f);
+            d.Wait(0.7f);
             Assert.Equal(mine, S(Me).getHp());
             Assert.Equal(Nowstate.Normal, St(Enemy).Nowstate);
             Enemy.GetComponent<InSideEntrust>().ASNattack();
@@ -246,6 +246,15 @@ namespace Tests
             d.Wait(1.8f);
             Assert.DoesNotContain(Driver.Walk(), w => w.Value.GetComponent<FlyerMain>() != null);
             Assert.Equal(hp - 276 - 103.5f, e.getHp());
+
+            // A knock-back passes over what has no OutSideEntrust and over the dead, and pushes the rest.
+            Transform dead = PersonManager.current.Bluetrans[1];
+            dead.tag = "dead";
+            Vector3 lying = dead.position, standing = Enemy.position;
+            Me.GetComponent<AttackEntrust>().ASDoChangePosition(new List<Transform> { new GameObject("post").transform, dead, Enemy }, 1, 5, 0, 0.3f, 0);
+            d.Wait(0.4f);
+            Assert.Equal(lying, dead.position);
+            Assert.NotEqual(standing, Enemy.position);
         }
 
         [Fact]
@@ -366,12 +375,12 @@ namespace Tests
             Assert.Equal(at, Me.position);
             Assert.Equal(AttactType.Normal, st.AttackType);
 
-            // A flinch does not cut a knock-down short; a knock-down takes over a flinch; it ends 0.2 s early, then stands up.
+            // A flinch does not cut a knock-down short; a knock-down takes over a flinch; its last 0.2 s are the get-up.
             o.ASChangestate(new StateAttack(Enemy, StateAttackType.Hurt, 0.5f));
             Assert.Equal(Nowstate.Hurt, st.Nowstate);
             o.ASChangestate(new StateAttack(Enemy, StateAttackType.Down, 1));
             o.ASChangestate(new StateAttack(Enemy, StateAttackType.Hurt, 0.1f));
-            d.Wait(0.7f);
+            d.Wait(0.9f);
             Assert.Equal(Nowstate.Down, st.Nowstate);
             d.Wait(0.2f);
             Assert.Equal(Nowstate.Normal, st.Nowstate);
@@ -385,6 +394,14 @@ namespace Tests
             Assert.Equal(speed * 0.4f, me.getspeed(), 3);
             d.Wait(0.6f);
             Assert.Equal(speed, me.getspeed(), 3);
+            // A skill state set again runs its own time; the earlier one's timer does not end it.
+            st.becomeskillstate(SkillState.Route, 0.5f);
+            d.Wait(0.3f);
+            st.becomeskillstate(SkillState.Move, 0.5f);
+            d.Wait(0.3f);
+            Assert.Equal(SkillState.Move, st.Skillstate);
+            d.Wait(0.3f);
+            Assert.Equal(SkillState.Normal, st.Skillstate);
         }
 
         [Fact]
@@ -428,6 +445,14 @@ namespace Tests
             cd.reskill(Skill.Skill1);
             cd.delCDTime(Skill.Skill1, 2);
             Assert.True(cd.canskill(Skill.Skill1));
+            // A reset that a skill's data puts off goes to that skill, not to one set up after it.
+            Action.SkillAnimDateAction data = Me.GetComponent<Action.SkillAnimDateAction>();
+            MapT<string, string> later = new MapT<string, string>();
+            later.put("cdreset", "0.5");
+            data.SetDataform(Skill.Skill2, "s2", later);
+            data.SetDataform(Skill.Skill3, "s3", new MapT<string, string>());
+            d.Wait(0.6f);
+            Assert.Equal((false, true), (cd.canskill(Skill.Skill2), cd.canskill(Skill.Skill3)));
             // Chakra: skill 4 needs a full bar, a cast takes one bar and keeps the rest; it stops filling above 1.8 bars.
             cd.addckl(cd.getCKLB() * 2 - cd.getCKL());
             Assert.True(cd.canskill(Skill.Skill4));

@@ -88,7 +88,7 @@ namespace Action
         /// <returns></returns>
         public string getAnimString(Anim anim)
         {
-            return skillmap.getValue(anim).ToString();
+            return skillmap.getValue(anim);
         }
 
         /// <summary>
@@ -108,6 +108,11 @@ namespace Action
         /// <param name="skillname"></param>
         public void setAnimString(Anim anim, string skillname, float time)
         {
+            // Only the four skill slots have a button whose label follows the name.
+            if (anim == Anim.Skill1 || anim == Anim.Skill2 || anim == Anim.Skill3 || anim == Anim.Skill4)
+            {
+                ui.ASSetSkillbtnbystring(anim, skillname);
+            }
             if (animsetlist.Contains(anim))
             {
                 // Marks that the earlier timer for this anim must be skipped, so only the later
@@ -119,11 +124,6 @@ namespace Action
             else
             {
 
-                // Only the four skill slots have a button whose label follows the name.
-                if (anim == Anim.Skill1 || anim == Anim.Skill2 || anim == Anim.Skill3 || anim == Anim.Skill4)
-                {
-                    ui.ASSetSkillbtnbystring(anim, skillname);
-                }
                 setAnimString(anim, skillname);
                 if (time > 0)
                 {

@@ -135,8 +135,9 @@ namespace Action
 
                 foreach (Transform t in trans)
                 {
-                    // Targets on layers 21 and 22 are never pushed.
-                    if(t.gameObject.layer==21|| t.gameObject.layer == 22)
+                    // Targets on layers 21 and 22, dead ones and those without OutSideEntrust are
+                    // never pushed.
+                    if(t.gameObject.layer==21|| t.gameObject.layer == 22 || t.GetComponent<Hero.OutSideEntrust>() == null || t.CompareTag("dead"))
                     {
                          continue;
                     }

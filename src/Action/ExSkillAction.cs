@@ -59,8 +59,7 @@ namespace Action
 		private void TSS()
 		{
 
-			// With integer hp this ratio is zero until hp reaches the total, which blocks the
-			// escape.
+			// hp is a float, so only a fighter with no hp left is refused the escape.
 			if (self.getHp () / self.getHpT () <= 0) {
 				return;
 			}

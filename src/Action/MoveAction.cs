@@ -15,19 +15,27 @@ namespace Action
 		DistanceManager distace;
 		Distance dis;
 		Rigidbody2D rigidbody2D2d;
+		OutSideEntrust.Changestate cancelmove;
 		void Start () {
 			distace=GetComponent<DistanceManager>();
+		}
+		// The handler goes with the component, so finished moves leave none behind.
+		void OnDestroy () {
+			if (cancelmove != null && GetComponent<OutSideEntrust> () != null) {
+				GetComponent<OutSideEntrust> ().changestate -= cancelmove;
+			}
 		}
 		
 		private void addaction()
 		{
 			if (GetComponent<OutSideEntrust> () != null) {
-				GetComponent<OutSideEntrust> ().changestate += (attack) => {
+				cancelmove = (attack) => {
 					if (attack.Type != StateAttackType.Slowly) {
 						// Any hit but a slow cancels the move by removing this component.
 						Destroy (this);
 					}
 				};
+				GetComponent<OutSideEntrust> ().changestate += cancelmove;
 			}
 		}
 		public void stop()

@@ -107,12 +107,12 @@ namespace Action
 				length = skillframemap.Count;
 				delay=0;
 				
-				// Frame interval defaults to 0.07 s; a negative configured "speed" keeps the
+				// Frame interval defaults to 0.07 s; a configured "speed" of zero or less keeps the
 				// default.
 				speed= 0.07f;
 				if (skilldatamap != null&&skilldatamap.containerKey("speed")) {
 					float tempspeed=Frame.FrameMain.changeStringtoFloat(skilldatamap.getValue("speed"));
-					if(	tempspeed>=0)
+					if(	tempspeed>0)
 						speed=tempspeed;
 				}
 				InvokeRepeating ("skillplay", 0, speed);

@@ -98,6 +98,7 @@ namespace Action
 
             startx = 0;
             ignoredpp = 0;
+            attacksuit = string.Empty;
         }
         /// <summary>
         /// 解析数据表
@@ -159,18 +160,20 @@ namespace Action
             if (data.containerKey("cdreset"))
             {
                 float t = FrameMain.changeStringtoFloat(data.getValue("cdreset"));
-                // The delay is scheduled by method name, so renaming initcdlose breaks it without
-                // a compile error. It resets whatever the skill field holds when the timer fires,
-                // which may be a newer skill if SetDataform ran again within t seconds.
-                Invoke("initcdlose", t);
+                // The skill is handed on, so a newer skill set up within t seconds keeps its
+                // cooldown.
+                StartCoroutine(initcdlose(skill, t));
             }
             if (data.containerKey("attacksuit"))
             {
                 attacksuit = data.getValue("attacksuit");
             }
         }
-        void initcdlose()
+        IEnumerator initcdlose(Skill skill, float t)
         {
+            // A reset with no delay runs in this frame, as a zero-time Invoke would.
+            if (t > 0)
+                yield return new WaitForSeconds(t);
             cdtime.reskill(skill);
         }
         /// <summary>
@@ -405,7 +408,7 @@ namespace Action
             {
                 // Exceptions raised while applying damage are logged and swallowed, so one failed
                 // hit does not stop the rest of the skill sequence.
-                if (sss == null || sss.Count < 0)
+                if (sss == null || sss.Count <= 0)
                 {
                     return;
                 }

@@ -175,6 +175,10 @@ namespace Bot
                     inside.impCoin -= canbuytext;
                 }
             }
+            else
+            {
+                canbuy = true;
+            }
 
 
 
@@ -282,11 +286,8 @@ namespace Bot
                     }
                     else
                     {
-                        inside.ASWalkAI(startpos);
+                        inside.ASWalkAI(v2);
                     }
-                    // Runs in both modes, so an online bot also walks locally toward the target.
-                    // Offline, this replaces the walk to startpos just above.
-                    inside.ASWalkAI(v2target.position);
                 }
                 else
                 {

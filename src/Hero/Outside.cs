@@ -224,9 +224,9 @@ namespace Hero {
             if (state.Nowstate == Nowstate.Down)
             {
                 insideEntrust.ASPlayAnim(Skill.Normal, Action.Anim.Knock2);
-                // For a Down state the plain call below resets to Normal at once, so the call
-                // queued for 0.2 s later finds nothing left to change.
+                // A Down fighter stays down for the 0.2 s get-up animation.
                 Invoke("changestate", 0.2f);
+                return;
             }
             changestate();
         }

@@ -301,6 +301,7 @@ namespace Hero
                     List<int> refriendlayer = new List<int>();
                     refriendlayer.Add(11);
                     refriendlayer.Add(13);
+                    refriendlayer.Add(21);
                     return refriendlayer;
                 }
             }
@@ -336,6 +337,7 @@ namespace Hero
                     List<int> refriendlayer = new List<int>();
                     refriendlayer.Add(12);
                     refriendlayer.Add(14);
+                    refriendlayer.Add(22);
                     return refriendlayer;
                 }
             }
@@ -534,6 +536,7 @@ namespace Hero
         public void becomeskillstate(SkillState skill, float time)
         {
             skillstate = skill;
+            CancelInvoke("reskillstate");
             Invoke("reskillstate", time);
         }
         private void reskillstate()
