@@ -197,7 +197,7 @@ namespace Tests
             // A level the level file does not name keeps the minions as they are.
             TankManager.current.improveflog(Belong.Reds, 9);
             Assert.Equal(one, wave("blues"));
-            // Each lost tower raises the other side's minions to level 4 - towers left.
+            // Each lost tower raises the other side's minions to level 1 + towers lost.
             TowerManager.current.losetower(Belong.Reds);
             Assert.Equal(two, wave("blues"));
             TankManager.current.improveflog(Belong.Reds, 0);
@@ -213,6 +213,15 @@ namespace Tests
             TowerManager.current.losetower(Belong.Reds);
             Assert.True(SceneMain.current.personover.gameObject.activeSelf);
             Assert.Equal("loster", SceneMain.current.personover.Find("showresult").GetComponent<Image>().sprite.name);
+
+            // A level with two red towers: the first lost raises blue's minions to level 2, the second ends the match.
+            d = Play.Match("yan", 0.2f);
+            MapSize.current.RedTowers.RemoveAt(2);
+            d.Wait(2);
+            TowerManager.current.losetower(Belong.Reds);
+            Assert.Equal(two, wave("blues"));
+            TowerManager.current.losetower(Belong.Reds);
+            Assert.True(SceneMain.current.personover.gameObject.activeSelf);
         }
 
         [Fact]

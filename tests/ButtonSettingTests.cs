@@ -87,6 +87,34 @@ namespace Tests
         }
 
         [Fact]
+        public void FractionalSizeIsSavedAndShownAgainOnADecimalCommaDevice()
+        {
+            System.Globalization.CultureInfo was = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Driver d = Play.Menu();
+                string prefs = PlayerPrefs.FilePath;
+                ButtonSettingMain s = Open(d);
+                d.Execute("click btnskill1");
+                d.Execute("type inputout 90.5");
+                d.Frames(1);
+                Assert.Equal(new Vector2(90.5f, 90.5f), Rt(s.btnskill1).sizeDelta);
+                d.Execute("tap 740 560");
+                d.Execute("click btnunlock");
+                d.Execute("click btnconfirm");
+                d.Wait(0.6f);
+                s = Open(Restart(prefs));
+                Assert.Equal(new Vector2(90.5f, 90.5f), Rt(s.btnskill1).sizeDelta);
+                Assert.Equal(new Vector3(100, 200, 0), s.btnskill1.localPosition);
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = was;
+            }
+        }
+
+        [Fact]
         public void ResetWithNoBaseStoredKeepsSavedLayout()
         {
             string prefs = Path.GetTempFileName();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Util;
 
@@ -152,7 +153,7 @@ namespace Frame
         {
             try
             {
-                float hpdelete = float.Parse(str.Trim());
+                float hpdelete = float.Parse(str.Trim(), CultureInfo.InvariantCulture);
                 return hpdelete;
             }
             catch (Exception e)

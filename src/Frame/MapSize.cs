@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Util;
 
@@ -121,14 +122,13 @@ namespace Frame
             Lv_max = int.Parse(_Lv.getValue("max"));
             //获得地图长度
             MapT<string, string> _MapSize = (MapT<string, string>)map.getValue("Mapsize");
-            // float.Parse uses the current culture, so a comma-decimal locale can misread a value
-            // such as "12.5".
-            Min_x = float.Parse(_MapSize.getValue("min"));
-            Max_x = float.Parse(_MapSize.getValue("max"));
+            // The level file writes decimals with a point on every device.
+            Min_x = float.Parse(_MapSize.getValue("min"), CultureInfo.InvariantCulture);
+            Max_x = float.Parse(_MapSize.getValue("max"), CultureInfo.InvariantCulture);
             //摄像机可见距离
             MapT<string, string> _Camera = (MapT<string, string>)map.getValue("Camera");
-            Camera_min = float.Parse(_Camera.getValue("min"));
-            Camera_max = float.Parse(_Camera.getValue("max"));
+            Camera_min = float.Parse(_Camera.getValue("min"), CultureInfo.InvariantCulture);
+            Camera_max = float.Parse(_Camera.getValue("max"), CultureInfo.InvariantCulture);
             //气球信息
             redTowers = (List<MapT<string, string>>)map.getValue("redTowers");
             blueTowers= (List<MapT<string, string>>)map.getValue("blueTowers");

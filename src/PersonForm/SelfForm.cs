@@ -1,6 +1,7 @@
 using Frame;
 using Hero;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -237,7 +238,7 @@ namespace PersonForm
         {
             get
             {
-                return float.Parse(selfMap.getValue("hptoptal"));
+                return float.Parse(selfMap.getValue("hptoptal"), CultureInfo.InvariantCulture);
             }
         }
         /// <summary>
@@ -248,7 +249,7 @@ namespace PersonForm
         {
             get
             {
-                return float.Parse(selfMap.getValue("ad"));
+                return float.Parse(selfMap.getValue("ad"), CultureInfo.InvariantCulture);
             }
         }
         /// <summary>
@@ -259,7 +260,7 @@ namespace PersonForm
         {
             get
             {
-                return float.Parse(selfMap.getValue("ap"));
+                return float.Parse(selfMap.getValue("ap"), CultureInfo.InvariantCulture);
             }
         }
         /// <summary>
@@ -270,7 +271,7 @@ namespace PersonForm
         {
             get
             {
-                return float.Parse(selfMap.getValue("speed"));
+                return float.Parse(selfMap.getValue("speed"), CultureInfo.InvariantCulture);
             }
         }
         /// <summary>
@@ -281,7 +282,7 @@ namespace PersonForm
         {
             get
             {
-                return float.Parse(selfMap.getValue("hpimp"));
+                return float.Parse(selfMap.getValue("hpimp"), CultureInfo.InvariantCulture);
             }
 
         }
@@ -293,7 +294,7 @@ namespace PersonForm
         {
             get
             {
-                return float.Parse(selfMap.getValue("adimp"));
+                return float.Parse(selfMap.getValue("adimp"), CultureInfo.InvariantCulture);
             }
 
         }
@@ -305,7 +306,7 @@ namespace PersonForm
         {
             get
             {
-                return float.Parse(selfMap.getValue("apimp"));
+                return float.Parse(selfMap.getValue("apimp"), CultureInfo.InvariantCulture);
             }
 
         }
@@ -318,7 +319,7 @@ namespace PersonForm
         {
             get
             {
-                return float.Parse(selfMap.getValue("speedimp"));
+                return float.Parse(selfMap.getValue("speedimp"), CultureInfo.InvariantCulture);
             }
 
         }
@@ -333,7 +334,7 @@ namespace PersonForm
         {
             get
             {
-                return float.Parse(selfMap.getValue("skill1cd"));
+                return float.Parse(selfMap.getValue("skill1cd"), CultureInfo.InvariantCulture);
             }
 
         }
@@ -345,7 +346,7 @@ namespace PersonForm
         {
             get
             {
-                return float.Parse(selfMap.getValue("skill2cd"));
+                return float.Parse(selfMap.getValue("skill2cd"), CultureInfo.InvariantCulture);
             }
 
         }
@@ -357,7 +358,7 @@ namespace PersonForm
         {
             get
             {
-                return float.Parse(selfMap.getValue("skill3cd"));
+                return float.Parse(selfMap.getValue("skill3cd"), CultureInfo.InvariantCulture);
             }
 
         }
@@ -370,7 +371,7 @@ namespace PersonForm
         {
             get
             {
-                return float.Parse(selfMap.getValue("cklB"));
+                return float.Parse(selfMap.getValue("cklB"), CultureInfo.InvariantCulture);
             }
         }
 

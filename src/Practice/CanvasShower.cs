@@ -295,9 +295,9 @@ namespace Practice
         /// </summary>
         public void setneedRecover(float time)
         {
-            // Each call schedules a fresh Invoke and InvokeRepeating without cancelling old ones,
-            // so calling again before it finishes makes the countdown tick twice as fast and an
-            // earlier timer can hide it too soon.
+            // A countdown still running is replaced by the new one.
+            CancelInvoke("recoverover");
+            CancelInvoke("recoverruntime");
             recoverTime.Find("showtime").GetComponent<Text>().text = (int)time + "";
             recoverTime.gameObject.SetActive(true);
             recovertimelose = time;

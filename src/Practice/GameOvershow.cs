@@ -156,7 +156,7 @@ namespace Practice
             bigpictran.Find("pic").GetComponent<Image>().sprite = FileReadManager.readPicfile(map.getValue("bigpic"));
             bigpictran.Find("name").GetComponent<Text>().text = map.getValue("title") + " Lv：" + self.getLv();
             // Numbers are cast to int, so values are truncated, not rounded: 99.9 HP shows as 99.
-            string keys = "生命值:<color= >" + (int)self.getHp() + "</color>/<color=green>" + (int)self.getHpT() + "</color>";
+            string keys = "生命值:<color=green>" + (int)self.getHp() + "</color>/<color=green>" + (int)self.getHpT() + "</color>";
             // AP is shown as a percentage: 0.35 becomes 35%.
             keys += "\n体术:<color=yellow>" + (int)self.getAD() + "</color> 忍术:<color=yellow>" + (int)(self.getAP() * 100) + "%</color>";
             // The formatted cooldown loss is multiplied by 100 after formatting, so the percent

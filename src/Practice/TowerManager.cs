@@ -181,9 +181,9 @@ namespace Practice
                     else
                     {
                         KDShowerManager.current.addlongkd("红方防御塔已被摧毁","red");
-                        // The level is 4 minus the towers left. Starting from 3 towers, losing the
+                        // The level is 1 plus the towers lost. Starting from 3 towers, losing the
                         // first gives level 2 and losing the second gives level 3.
-                        TankManager.current.improveflog(belong,3-towerred+1);
+                        TankManager.current.improveflog(belong,redmap.Count-towerred+1);
                     }
                     break;
                 case Belong.Blues:
@@ -195,7 +195,7 @@ namespace Practice
                     else
                     {
                         KDShowerManager.current.addlongkd("蓝方防御塔已被摧毁", "blue");
-                        TankManager.current.improveflog(belong, 3 - towerblue +1);
+                        TankManager.current.improveflog(belong, bluemap.Count - towerblue +1);
                     }
                     break;
                 default:

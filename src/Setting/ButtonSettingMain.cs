@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Frame;
 using Model;
@@ -189,10 +190,9 @@ namespace Setting
             float skill3 = btnskill3.GetComponent<RectTransform>().sizeDelta.x;
             float skill4 = btnskill4.GetComponent<RectTransform>().sizeDelta.x;
 
-            // Values are joined without a fixed culture, so the float text follows the device
-            // culture. A decimal comma would also break splitting on ','.
-            string str = "joy=" + joysize + ",joy2=" + joycol + ",recover=" + recover + ",nattack=" + nattack +
-                  ",skill1=" + skill1 + ",skill2=" + skill2 + ",skill3=" + skill3 + ",skill4=" + skill4 + ",tss=" + tss;
+            // Numbers are written with a decimal point on every device, so ',' only splits pairs.
+            string str = FormattableString.Invariant($"joy={joysize},joy2={joycol},recover={recover},nattack={nattack}") +
+                  FormattableString.Invariant($",skill1={skill1},skill2={skill2},skill3={skill3},skill4={skill4},tss={tss}");
 
             return str;
         }
@@ -220,11 +220,11 @@ namespace Setting
             float skill4x = btnskill4.localPosition.x;
             float skill4y = btnskill4.localPosition.y;
 
-            string str = "joyx=" + joyx + ",joyy=" + joyy + ",recoverx=" + recoverx + ",recovery=" + recovery +
-                 ",nattackx=" + nattackx + ",nattacky=" + nattacky +
-                  ",skill1x=" + skill1x + ",skill1y=" + skill1y + ",skill2x=" + skill2x + ",skill2y=" + skill2y +
-                  ",skill3x=" + skill3x + ",skill3y=" + skill3y + ",skill4x=" + skill4x +
-                  ",skill4y=" + skill4y + ",tssx=" + tssx + ",tssy=" + tssy;
+            string str = FormattableString.Invariant($"joyx={joyx},joyy={joyy},recoverx={recoverx},recovery={recovery}") +
+                 FormattableString.Invariant($",nattackx={nattackx},nattacky={nattacky}") +
+                  FormattableString.Invariant($",skill1x={skill1x},skill1y={skill1y},skill2x={skill2x},skill2y={skill2y}") +
+                  FormattableString.Invariant($",skill3x={skill3x},skill3y={skill3y},skill4x={skill4x}") +
+                  FormattableString.Invariant($",skill4y={skill4y},tssx={tssx},tssy={tssy}");
 
             return str;
         }
