@@ -66,7 +66,8 @@ public class RoomModel : MonoBehaviour
         }
         catch
         {
-            setroommessage();
+            // Tried again a moment later, when the room may be set.
+            Invoke("setroommessage", 0.1f);
         }
     }
     /// <summary>

@@ -36,8 +36,6 @@ public class RoomseatModel : MonoBehaviour
         {
             btnbot.gameObject.SetActive(false);
         }
-        // Join is wired here and again in init, so if both run one click sends the seat request
-        // twice.
         btnjoin.onClick.AddListener(btnjoinaction);
         btnbotclose.gameObject.SetActive(false);
     }
@@ -110,9 +108,8 @@ public class RoomseatModel : MonoBehaviour
         string bid = "bot" + seatno;
         //服务器维护并备份bot
         List<RoomSeat> roomSeats = OLFrameMain.current.AiRoomseat;
-        // After RemoveAt the next entry shifts into index i and is skipped, so only non-adjacent
-        // duplicates are all removed.
-        for(int i=0;i<roomSeats.Count;i++)
+        // From the back, so RemoveAt shifts no entry still to be checked.
+        for(int i=roomSeats.Count-1;i>=0;i--)
         {
             RoomSeat roomSeat = roomSeats[i];
             if(roomSeat.Id.Equals(botId)) {
@@ -137,7 +134,6 @@ public class RoomseatModel : MonoBehaviour
         {
             btnbot.gameObject.SetActive(false);
         }
-        btnjoin.onClick.AddListener(btnjoinaction);
         btnjoin.gameObject.SetActive(true);
         btnbotclose.gameObject.SetActive(false);
     }

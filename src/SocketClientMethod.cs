@@ -11,7 +11,7 @@ public class SocketClientMethod : MonoBehaviour
 {
     public static SocketClientMethod current = null;
     
-    Queue<string> methodquery= new Queue<string>();
+    System.Collections.Concurrent.ConcurrentQueue<string> methodquery= new System.Collections.Concurrent.ConcurrentQueue<string>();
     MapT<string, List<HeroTB>> heromapt = new MapT<string, List<HeroTB>>();
     MapT<string, List<HeroState>> herostmapt = new MapT<string, List<HeroState>>();
     List<string> udpids = new List<string>();
@@ -26,15 +26,21 @@ public class SocketClientMethod : MonoBehaviour
     public List<HeroTB> getheromm(string id)
     {
         List<HeroTB> newht=new List<HeroTB> ();
-        newht.AddRange(heromapt.getValue(id));
-        heromapt.getValue(id).Clear();
+        lock (heromapt.getValue(id))
+        {
+            newht.AddRange(heromapt.getValue(id));
+            heromapt.getValue(id).Clear();
+        }
         return newht;
     }
     public List<HeroState> getheromstm(string id)
     {
         List<HeroState> newht = new List<HeroState>();
-        newht.AddRange(herostmapt.getValue(id));
-        herostmapt.getValue(id).Clear();
+        lock (herostmapt.getValue(id))
+        {
+            newht.AddRange(herostmapt.getValue(id));
+            herostmapt.getValue(id).Clear();
+        }
         return newht;
     }
     /// <summary>
@@ -81,9 +87,9 @@ public class SocketClientMethod : MonoBehaviour
                 break;
             case "joinroom":
                 Debug.Log("cc");
-                // Room is replaced only when the joining id differs from the local Olid; otherwise
-                // the stored Room is reused, and if it is null the next line throws.
-                if (!strs[1].Equals(OLFrameMain.current.Olid))
+                // Room is replaced when the joining id differs from the local Olid or no Room is
+                // stored; otherwise the stored Room is reused.
+                if (!strs[1].Equals(OLFrameMain.current.Olid) || OLFrameMain.current.Room == null)
                 {
                     string jsonstr = strs[2];
                     
@@ -146,7 +152,7 @@ public class SocketClientMethod : MonoBehaviour
                 {
                     heromapt.put(heroTB.Id, new List<HeroTB>());
                 }
-                heromapt.getValue(heroTB.Id).Add(heroTB);
+                lock (heromapt.getValue(heroTB.Id)) heromapt.getValue(heroTB.Id).Add(heroTB);
                  
                 break;
             case "personstatesync":
@@ -157,7 +163,7 @@ public class SocketClientMethod : MonoBehaviour
                 {
                     herostmapt.put(heroState.Id, new List<HeroState>());
                 }
-                herostmapt.getValue(heroState.Id).Add(heroState);
+                lock (herostmapt.getValue(heroState.Id)) herostmapt.getValue(heroState.Id).Add(heroState);
                 break;
             case "scenesync":
                 switch (strs[1])
@@ -176,9 +182,9 @@ public class SocketClientMethod : MonoBehaviour
         try
         {
             // Handles at most one queued event per frame, so bursts are spread over frames.
-            if (methodquery.Count > 0)
+            string heroTBstr;
+            if (methodquery.TryDequeue(out heroTBstr))
             {
-                string heroTBstr = methodquery.Dequeue();
                 switch (heroTBstr)
                 {
                     case "practiclechange":
@@ -209,9 +215,9 @@ public class SocketClientMethod : MonoBehaviour
                 }
             }
         }
-        catch
+        catch (System.Exception e)
         {
-
+            Debug.Log(e);
         }
         
     }

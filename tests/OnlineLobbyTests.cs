@@ -193,6 +193,32 @@ namespace Tests
         }
 
         [Fact]
+        public void ClientJoiningItsOwnRoomWithNoRoomStoredTakesTheRoomFromTheReply()
+        {
+            Play.Boot().Frames(1);
+            SocketClientMethod m = new GameObject("m").AddComponent<SocketClientMethod>();
+            OLFrameMain.current.Olid = "client0a";
+            m.ClientMethod("server1#joinroom|client0a|" + JsonConvert.SerializeObject(new Room { Roomid = "client0a", Modelname = "level_brawl", Type = 1 }));
+            Assert.Equal("client0a", OLFrameMain.current.Room.Roomid);
+            Assert.Equal("level_brawl", Frame.FrameMain.current.GameModel);
+        }
+
+        [Fact]
+        public void RoomPanelOpenedBeforeItsRoomIsSetFillsInOnceItIs()
+        {
+            Driver d = Play.Boot();
+            d.Frames(1);
+            OLFrameMain.current.GameModelCh = GameModel.ONLine;
+            RoomModel room = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UIshow/online/btnroom")).GetComponent<RoomModel>();
+            d.Frames(1);
+            room.setroommessage();
+            OLFrameMain.current.Room = new Room { Roomid = "client0a", Modelname = "level_classic", Length = 4 };
+            d.Wait(0.2f);
+            Assert.Equal("经典模式 2V2", room.modelmsg.text);
+            Assert.Equal(new[] { 2, 2 }, new[] { room.redch.childCount, room.bluech.childCount });
+        }
+
+        [Fact]
         public void FrameIsLengthThenUtf8AndPositionsAreHundredths()
         {
             byte[] frame = OLFrameMain.GetDataBytesWithLengthInfo("房间|1");
