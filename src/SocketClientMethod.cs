@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Concurrent;
 using Newtonsoft.Json;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -11,7 +12,7 @@ public class SocketClientMethod : MonoBehaviour
 {
     public static SocketClientMethod current = null;
     
-    System.Collections.Concurrent.ConcurrentQueue<string> methodquery= new System.Collections.Concurrent.ConcurrentQueue<string>();
+    ConcurrentQueue<string> methodquery= new ConcurrentQueue<string>();
     MapT<string, List<HeroTB>> heromapt = new MapT<string, List<HeroTB>>();
     MapT<string, List<HeroState>> herostmapt = new MapT<string, List<HeroState>>();
     List<string> udpids = new List<string>();
@@ -26,20 +27,22 @@ public class SocketClientMethod : MonoBehaviour
     public List<HeroTB> getheromm(string id)
     {
         List<HeroTB> newht=new List<HeroTB> ();
-        lock (heromapt.getValue(id))
+        List<HeroTB> stored = heromapt.getValue(id);
+        lock (stored)
         {
-            newht.AddRange(heromapt.getValue(id));
-            heromapt.getValue(id).Clear();
+            newht.AddRange(stored);
+            stored.Clear();
         }
         return newht;
     }
     public List<HeroState> getheromstm(string id)
     {
         List<HeroState> newht = new List<HeroState>();
-        lock (herostmapt.getValue(id))
+        List<HeroState> stored = herostmapt.getValue(id);
+        lock (stored)
         {
-            newht.AddRange(herostmapt.getValue(id));
-            herostmapt.getValue(id).Clear();
+            newht.AddRange(stored);
+            stored.Clear();
         }
         return newht;
     }

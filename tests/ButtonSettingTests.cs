@@ -89,9 +89,7 @@ namespace Tests
         [Fact]
         public void FractionalSizeIsSavedAndShownAgainOnADecimalCommaDevice()
         {
-            System.Globalization.CultureInfo was = System.Globalization.CultureInfo.CurrentCulture;
-            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-            try
+            Play.OnDecimalCommaDevice(() =>
             {
                 Driver d = Play.Menu();
                 string prefs = PlayerPrefs.FilePath;
@@ -107,11 +105,7 @@ namespace Tests
                 s = Open(Restart(prefs));
                 Assert.Equal(new Vector2(90.5f, 90.5f), Rt(s.btnskill1).sizeDelta);
                 Assert.Equal(new Vector3(100, 200, 0), s.btnskill1.localPosition);
-            }
-            finally
-            {
-                System.Globalization.CultureInfo.CurrentCulture = was;
-            }
+            });
         }
 
         [Fact]

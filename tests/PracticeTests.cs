@@ -154,19 +154,13 @@ namespace Tests
         [Fact]
         public void DataDecimalsReadTheSameOnADecimalCommaDevice()
         {
-            System.Globalization.CultureInfo was = System.Globalization.CultureInfo.CurrentCulture;
-            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-            try
+            Play.OnDecimalCommaDevice(() =>
             {
                 Match("level_classic", "lei");
                 // lei's speed is 4.6 in its file; the level puts minions at y 0.8.
                 Assert.Equal(4.6f, FrameMain.current.PlayerTrans.GetComponent<Self>().getspeed());
                 Assert.Equal(0.8f, FrameMain.changeStringtoFloat(MapSize.current.Redflog[0].getValue("y")));
-            }
-            finally
-            {
-                System.Globalization.CultureInfo.CurrentCulture = was;
-            }
+            });
         }
 
         [Fact]

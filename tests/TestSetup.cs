@@ -42,6 +42,15 @@ namespace Tests
             return d;
         }
 
+        /// <summary>Runs the action as on a device whose culture writes decimals with a comma.</summary>
+        public static void OnDecimalCommaDevice(System.Action action)
+        {
+            System.Globalization.CultureInfo was = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try { action(); }
+            finally { System.Globalization.CultureInfo.CurrentCulture = was; }
+        }
+
         /// <summary>Boots and goes from the title to the main menu.</summary>
         public static Driver Menu()
         {
