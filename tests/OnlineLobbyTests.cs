@@ -83,8 +83,7 @@ namespace Tests
                 Assert.Equal("olConnect", Engine.ActiveScene);
                 Assert.Equal("sound: menu_music", Play.Lines.Last());
                 d.Execute("click btnhost");
-                Until(d, () => OLFrameMain.current.Olid == "client0a");
-                Assert.Equal("olMenu", Engine.ActiveScene);
+                Until(d, () => OLFrameMain.current.Olid == "client0a" && Engine.ActiveScene == "olMenu");
                 using Raw b = new Raw(), c = new Raw();
                 Assert.Equal(new[] { "client1b", "client2c" }, new[] { b.Id, c.Id });
 

@@ -156,7 +156,8 @@ namespace Tests
                 // A's next hit kills B's hero: the owner tells both games, and it comes back at its place.
                 d.Wait(1);
                 b.Send(Walk(next, 0));
-                Until(d, () => (Vector2)bh.position == next);
+                // Where the message puts it: positions travel in whole hundredths.
+                Until(d, () => (Vector2)bh.position == new Vector2(OLFrameMain.inttofloat(OLFrameMain.floattoint(next.x)), OLFrameMain.inttofloat(OLFrameMain.floattoint(next.y))));
                 bself.oltb(1, 1, 0, 0); // its health set low through the sync setter
                 d.Execute("touch Nattack");
                 Until(d, () => bh.GetComponent<Hero.State>().Nowstate == Nowstate.Dead);
