@@ -544,8 +544,8 @@ namespace Action
             string path = model.Values.getValue("value");
             // Only the value 2 turns these flags on. Any other number, including a missing key
             // read as 0, leaves them off.
-            bool picttarget = ctfind == 2 ? true : false;
-            bool picreverse = parent == 2 ? true : false;
+            bool picttarget = ctfind == 2;
+            bool picreverse = parent == 2;
             Distance distance = new Distance();
             distance.V2Start = new Vector2(startx, starty);
             distance.V2End = new Vector2(endx, endy);
@@ -653,8 +653,8 @@ namespace Action
             int ctfind = FrameMain.changeStringtoInt( model.Values.getValue("ctfind"));
             int turn = FrameMain.changeStringtoInt( model.Values.getValue("turn"));
             string path = model.Values.getValue("value");
-            bool picttarget = ctfind == 2 ? true : false;
-            bool picreverse = parent == 2 ? true : false;
+            bool picttarget = ctfind == 2;
+            bool picreverse = parent == 2;
             Distance distance = new Distance();
             distance.V2Start = new Vector2(startx, starty);
             distance.V2End = new Vector2(endx, endy);
@@ -890,7 +890,7 @@ namespace Action
                         }
                         try
                         {
-                            Vector2 poss =(Vector2) xxx.position;
+                            Vector2 poss = xxx.position;
                             // Keeps the caster one unit inside the map edge. For example, MaxX 20
                             // with a projectile at x 21 puts the caster at x 19.
                             if (poss.x >= MapSize.current.MaxX)
@@ -921,7 +921,7 @@ namespace Action
                 // The caster's position is captured once before the loop, so every projectile is
                 // sent to the caster's original spot while the caster takes a clamped projectile
                 // position.
-                Vector2 pos =(Vector2) transform.position;
+                Vector2 pos = transform.position;
                 List<Transform> xx = flyermapt.getValue(skill);
                 if (xx != null || xx.Count > 0)
                 {
@@ -933,7 +933,7 @@ namespace Action
                         }
                         try
                         {
-                            Vector2 poss = (Vector2)xxx.position;
+                            Vector2 poss = xxx.position;
                             if (poss.x >= MapSize.current.MaxX)
                             {
                                 poss.x = MapSize.current.MaxX - 1;
@@ -1044,7 +1044,7 @@ namespace Action
             }
             // Only type 2 sets the target flag. Any other type, including a missing key, leaves it
             // false.
-            bool target = type == 2 ? true : false;
+            bool target = type == 2;
             inside.ASDelCDTime(rskill, new InSideEntity(transform, value, -1f, target));
         }
         /// <summary>
