@@ -321,14 +321,14 @@ namespace Action
             distance.V2Start = new Vector2(-xy, xy);
             distance.V2End = new Vector2(xy, -xy);
             distance.Tran = transform;
-            List<Transform> ss = this.distance.getTransformByLayer(distance);
-            if (ss != null && ss.Count > 0)
+            List<Transform> friends = this.distance.getTransformByLayer(distance);
+            if (friends != null && friends.Count > 0)
             {
-                foreach (Transform nn in ss)
+                foreach (Transform friend in friends)
                 {
                     // Unlike recover, this group heal is not scaled by AP. Each friend found
                     // receives the same amount through its own InSideEntrust.
-                    nn.GetComponent<InSideEntrust>().ASImpHP(new InSideEntity(transform, value + lv * (self.getLv() - 1), -1f, target));
+                    friend.GetComponent<InSideEntrust>().ASImpHP(new InSideEntity(transform, value + lv * (self.getLv() - 1), -1f, target));
                 }
             }
         }
@@ -403,12 +403,12 @@ namespace Action
             }
             // Targets are gathered by tag in the box taken from the skill data, relative to this
             // transform.
-            List<Transform> sss = this.distance.getTransformByTag(distance);
+            List<Transform> targets = this.distance.getTransformByTag(distance);
             try
             {
                 // Exceptions raised while applying damage are logged and swallowed, so one failed
                 // hit does not stop the rest of the skill sequence.
-                if (sss == null || sss.Count <= 0)
+                if (targets == null || targets.Count <= 0)
                 {
                     return;
                 }
@@ -428,10 +428,10 @@ namespace Action
                         float quanbury = (hurt.Adhurt + hurt.Pphurt) * self.Nattackrecover;
                         // Life steal is multiplied by the number of targets hit. For example, (40
                         // + 66) * 0.1 * 3 targets heals 31.8.
-                        inside.ASImpHP(new InSideEntity(transform, quanbury * sss.Count));
+                        inside.ASImpHP(new InSideEntity(transform, quanbury * targets.Count));
                     }
                     //发送到comm进行碰撞伤害
-                    attackEntrust.ASDoNattack(sss, hurt);
+                    attackEntrust.ASDoNattack(targets, hurt);
                 }
                 //处理第三方影响参数2---技能
                 else if (target == 2)
@@ -448,17 +448,17 @@ namespace Action
                     if (self.Aprecover > 0)
                     {
                         float quanbury = (hurt.Adhurt + hurt.Pphurt) * self.Aprecover;
-                        inside.ASImpHP(new InSideEntity(transform, quanbury * sss.Count));
+                        inside.ASImpHP(new InSideEntity(transform, quanbury * targets.Count));
                     }
                     //发送到commi进行技能伤害
-                    attackEntrust.ASDoSkill(sss, hurt);
+                    attackEntrust.ASDoSkill(targets, hurt);
                 }
                 //处理状态影响
                 if (state != null)
                 {
                     // The status is sent for target 1, target 2 and any other target value. A
                     // target other than 1 or 2 therefore applies status with no damage.
-                    attackEntrust.ASDoChangeState(sss, state);
+                    attackEntrust.ASDoChangeState(targets, state);
                 }
             }
             catch (Exception e)
@@ -481,13 +481,13 @@ namespace Action
             dis.V2Start = new Vector2(startx, starty);
             dis.V2End = new Vector2(endx, endy);
             dis.Tran = transform;
-            List<Transform> sss = this.distance.getTransformByTag(dis);
+            List<Transform> targets = this.distance.getTransformByTag(dis);
             // With nobody in range, no displacement request is sent.
-            if (sss == null || sss.Count <= 0)
+            if (targets == null || targets.Count <= 0)
             {
                 return;
             }
-            attackEntrust.ASDoChangePosition(sss, turn, speed, yspeed, time, wait);
+            attackEntrust.ASDoChangePosition(targets, turn, speed, yspeed, time, wait);
         }
         #endregion
         #region 变化技能animstring
@@ -551,94 +551,94 @@ namespace Action
             distance.V2End = new Vector2(endx, endy);
             distance.Tran = transform;
             Turn turntype = centerAction.getTurn(turn);
-            List<Transform> fff=new List<Transform>();
+            List<Transform> flyers=new List<Transform>();
             // Pointtype 0 fires from the caster. Type 1 fires from the nearest target on attack
             // layer 1, then layer 2, then the caster. Type 2 fires from every target on attack
             // layer 0. Types 3 and 4 do the same with friend layers.
             if (pointtype == 0)
             {
-                Transform temp = flyerAction.flyerplay(transform, new Vector2(x, y), path, picttarget, picreverse, skillid, turntype);
-                fff.Add(temp);
+                Transform flyertran = flyerAction.flyerplay(transform, new Vector2(x, y), path, picttarget, picreverse, skillid, turntype);
+                flyers.Add(flyertran);
             }
             else if (pointtype == 1)
             {
                 distance.Layers = state.getattackLayer(1);
-                List<Transform> ggg = this.distance.getTransformByLayer(distance);
-                if (ggg != null && ggg.Count > 0)
+                List<Transform> targets = this.distance.getTransformByLayer(distance);
+                if (targets != null && targets.Count > 0)
                 {
-                    Transform temp = this.distance.getTransformNearly(transform, ggg);
-                    Transform qqq = flyerAction.flyerplay(temp, new Vector2(x, y), path, picttarget, picreverse, skillid, turntype);
-                    fff.Add(qqq);
+                    Transform temp = this.distance.getTransformNearly(transform, targets);
+                    Transform flyertran = flyerAction.flyerplay(temp, new Vector2(x, y), path, picttarget, picreverse, skillid, turntype);
+                    flyers.Add(flyertran);
                 }
                 else
                 {
                     distance.Layers = state.getattackLayer(2);
-                    ggg = this.distance.getTransformByLayer(distance);
-                    if (ggg != null && ggg.Count > 0)
+                    targets = this.distance.getTransformByLayer(distance);
+                    if (targets != null && targets.Count > 0)
                     {
-                        Transform temp = this.distance.getTransformNearly(transform, ggg);
-                        Transform qqq = flyerAction.flyerplay(temp, new Vector2(x, y), path, picttarget, picreverse, skillid, turntype);
-                        fff.Add(qqq);
+                        Transform temp = this.distance.getTransformNearly(transform, targets);
+                        Transform flyertran = flyerAction.flyerplay(temp, new Vector2(x, y), path, picttarget, picreverse, skillid, turntype);
+                        flyers.Add(flyertran);
                     }
                     else
                     {
-                        Transform temp = flyerAction.flyerplay(transform, new Vector2(x, y), path, picttarget, picreverse, skillid, turntype);
-                        fff.Add(temp);
+                        Transform flyertran = flyerAction.flyerplay(transform, new Vector2(x, y), path, picttarget, picreverse, skillid, turntype);
+                        flyers.Add(flyertran);
                     }
                 }
             }
             else if (pointtype == 2)
             {
                 distance.Layers = state.getattackLayer(0);
-                List<Transform> ggg = this.distance.getTransformByLayer(distance);
+                List<Transform> targets = this.distance.getTransformByLayer(distance);
                 // This loop has no null check and no fallback. If nobody is found, no projectile
                 // is spawned.
-                foreach (Transform nnn in ggg)
+                foreach (Transform target in targets)
                 {
-                    Transform qqq = flyerAction.flyerplay(nnn, new Vector2(x, y), path, picttarget, picreverse, skillid, turntype);
-                    fff.Add(qqq);
+                    Transform flyertran = flyerAction.flyerplay(target, new Vector2(x, y), path, picttarget, picreverse, skillid, turntype);
+                    flyers.Add(flyertran);
                 }
             }
             else if (pointtype == 3)
             {
                 distance.Layers = state.getfriendLayer(1);
-                List<Transform> ggg = this.distance.getTransformByLayer(distance);
-                if (ggg != null && ggg.Count > 0)
+                List<Transform> targets = this.distance.getTransformByLayer(distance);
+                if (targets != null && targets.Count > 0)
                 {
-                    Transform temp = this.distance.getTransformNearly(transform, ggg);
-                    Transform qqq = flyerAction.flyerplay(temp, new Vector2(x, y), path, picttarget, picreverse, skillid, turntype);
-                    fff.Add(qqq);
+                    Transform temp = this.distance.getTransformNearly(transform, targets);
+                    Transform flyertran = flyerAction.flyerplay(temp, new Vector2(x, y), path, picttarget, picreverse, skillid, turntype);
+                    flyers.Add(flyertran);
                 }
                 else
                 {
                     distance.Layers = state.getfriendLayer(2);
-                    ggg = this.distance.getTransformByLayer(distance);
-                    if (ggg != null && ggg.Count > 0)
+                    targets = this.distance.getTransformByLayer(distance);
+                    if (targets != null && targets.Count > 0)
                     {
-                        Transform temp = this.distance.getTransformNearly(transform, ggg);
-                        Transform qqq = flyerAction.flyerplay(temp, new Vector2(x, y), path, picttarget, picreverse, skillid, turntype);
-                        fff.Add(qqq);
+                        Transform temp = this.distance.getTransformNearly(transform, targets);
+                        Transform flyertran = flyerAction.flyerplay(temp, new Vector2(x, y), path, picttarget, picreverse, skillid, turntype);
+                        flyers.Add(flyertran);
                     }
                     else
                     {
-                        Transform temp = flyerAction.flyerplay(transform, new Vector2(x, y), path, picttarget, picreverse, skillid, turntype);
-                        fff.Add(temp);
+                        Transform flyertran = flyerAction.flyerplay(transform, new Vector2(x, y), path, picttarget, picreverse, skillid, turntype);
+                        flyers.Add(flyertran);
                     }
                 }
             }
             else if (pointtype == 4)
             {
                 distance.Layers = state.getfriendLayer(0);
-                List<Transform> ggg = this.distance.getTransformByLayer(distance);
-                foreach (Transform nnn in ggg)
+                List<Transform> targets = this.distance.getTransformByLayer(distance);
+                foreach (Transform target in targets)
                 {
-                    Transform qqq = flyerAction.flyerplay(nnn, new Vector2(x, y), path, picttarget, picreverse, skillid, turntype);
-                    fff.Add(qqq);
+                    Transform flyertran = flyerAction.flyerplay(target, new Vector2(x, y), path, picttarget, picreverse, skillid, turntype);
+                    flyers.Add(flyertran);
                 }
             }
             // This replaces any earlier list stored for the same skill. flyerpos, flyerchange and
             // flyerskill act only on the latest list. Any other pointtype stores an empty list.
-            flyermapt.put(skill, fff);
+            flyermapt.put(skill, flyers);
         }
         /// <summary>
         /// 播放弹幕(不记录)
@@ -667,19 +667,19 @@ namespace Action
             else if (pointtype == 1)
             {
                 distance.Layers = state.getattackLayer(1);
-                List<Transform> ggg = this.distance.getTransformByLayer(distance);
-                if (ggg != null && ggg.Count > 0)
+                List<Transform> targets = this.distance.getTransformByLayer(distance);
+                if (targets != null && targets.Count > 0)
                 {
-                    Transform temp = this.distance.getTransformNearly(transform, ggg);
+                    Transform temp = this.distance.getTransformNearly(transform, targets);
                     flyerAction.flyerplay(temp, new Vector2(x, y), path, picttarget, picreverse, skillid, turntype);
                 }
                 else
                 {
                     distance.Layers = state.getattackLayer(2);
-                    ggg = this.distance.getTransformByLayer(distance);
-                    if (ggg != null && ggg.Count > 0)
+                    targets = this.distance.getTransformByLayer(distance);
+                    if (targets != null && targets.Count > 0)
                     {
-                        Transform temp = this.distance.getTransformNearly(transform, ggg);
+                        Transform temp = this.distance.getTransformNearly(transform, targets);
                         flyerAction.flyerplay(temp, new Vector2(x, y), path, picttarget, picreverse, skillid, turntype);
 
                     }
@@ -692,29 +692,29 @@ namespace Action
             else if (pointtype == 2)
             {
                 distance.Layers = state.getattackLayer(0);
-                List<Transform> ggg = this.distance.getTransformByLayer(distance);
-                foreach (Transform nnn in ggg)
+                List<Transform> targets = this.distance.getTransformByLayer(distance);
+                foreach (Transform target in targets)
                 {
-                    flyerAction.flyerplay(nnn, new Vector2(x, y), path, picttarget, picreverse, skillid, turntype);
+                    flyerAction.flyerplay(target, new Vector2(x, y), path, picttarget, picreverse, skillid, turntype);
                 }
             }
             else if (pointtype == 3)
             {
                 distance.Layers = state.getfriendLayer(1);
-                List<Transform> ggg = this.distance.getTransformByLayer(distance);
-                if (ggg != null && ggg.Count > 0)
+                List<Transform> targets = this.distance.getTransformByLayer(distance);
+                if (targets != null && targets.Count > 0)
                 {
-                    Transform temp = this.distance.getTransformNearly(transform, ggg);
+                    Transform temp = this.distance.getTransformNearly(transform, targets);
                     flyerAction.flyerplay(temp, new Vector2(x, y), path, picttarget, picreverse, skillid, turntype);
 
                 }
                 else
                 {
                     distance.Layers = state.getfriendLayer(2);
-                    ggg = this.distance.getTransformByLayer(distance);
-                    if (ggg != null && ggg.Count > 0)
+                    targets = this.distance.getTransformByLayer(distance);
+                    if (targets != null && targets.Count > 0)
                     {
-                        Transform temp = this.distance.getTransformNearly(transform, ggg);
+                        Transform temp = this.distance.getTransformNearly(transform, targets);
                         flyerAction.flyerplay(temp, new Vector2(x, y), path, picttarget, picreverse, skillid, turntype);
 
                     }
@@ -727,10 +727,10 @@ namespace Action
             else if (pointtype == 4)
             {
                 distance.Layers = state.getfriendLayer(0);
-                List<Transform> ggg = this.distance.getTransformByLayer(distance);
-                foreach (Transform nnn in ggg)
+                List<Transform> targets = this.distance.getTransformByLayer(distance);
+                foreach (Transform target in targets)
                 {
-                    flyerAction.flyerplay(nnn, new Vector2(x, y), path, picttarget, picreverse, skillid, turntype);
+                    flyerAction.flyerplay(target, new Vector2(x, y), path, picttarget, picreverse, skillid, turntype);
                 }
             }
         }
@@ -879,18 +879,18 @@ namespace Action
             // decides the final position.
             if (flyermapt.containerKey(skill) && flyermapt.getValue(skill) != null)
             {
-                List<Transform> xx = flyermapt.getValue(skill);
-                if (xx != null || xx.Count > 0)
+                List<Transform> flyers = flyermapt.getValue(skill);
+                if (flyers != null || flyers.Count > 0)
                 {
-                    foreach (Transform xxx in xx)
+                    foreach (Transform flyertran in flyers)
                     {
-                        if (xxx == null)
+                        if (flyertran == null)
                         {
                             continue;
                         }
                         try
                         {
-                            Vector2 poss = xxx.position;
+                            Vector2 poss = flyertran.position;
                             // Keeps the caster one unit inside the map edge. For example, MaxX 20
                             // with a projectile at x 21 puts the caster at x 19.
                             if (poss.x >= MapSize.current.MaxX)
@@ -922,18 +922,18 @@ namespace Action
                 // sent to the caster's original spot while the caster takes a clamped projectile
                 // position.
                 Vector2 pos = transform.position;
-                List<Transform> xx = flyermapt.getValue(skill);
-                if (xx != null || xx.Count > 0)
+                List<Transform> flyers = flyermapt.getValue(skill);
+                if (flyers != null || flyers.Count > 0)
                 {
-                    foreach (Transform xxx in xx)
+                    foreach (Transform flyertran in flyers)
                     {
-                        if (xxx == null)
+                        if (flyertran == null)
                         {
                             continue;
                         }
                         try
                         {
-                            Vector2 poss = xxx.position;
+                            Vector2 poss = flyertran.position;
                             if (poss.x >= MapSize.current.MaxX)
                             {
                                 poss.x = MapSize.current.MaxX - 1;
@@ -943,7 +943,7 @@ namespace Action
                                 poss.x = MapSize.current.MinX + 1;
                             }
                             transform.position = poss;
-                            xxx.position = pos;
+                            flyertran.position = pos;
                         }
                         catch
                         {
@@ -980,12 +980,12 @@ namespace Action
                 {
                     rskill = Skill.Skill4;
                 }
-                List<Transform> xx = flyermapt.getValue(skill);
-                if (xx != null || xx.Count > 0)
+                List<Transform> flyers = flyermapt.getValue(skill);
+                if (flyers != null || flyers.Count > 0)
                 {
-                    foreach (Transform xxx in xx)
+                    foreach (Transform flyertran in flyers)
                     {
-                        if (xxx == null)
+                        if (flyertran == null)
                         {
                             continue;
                         }
@@ -996,18 +996,18 @@ namespace Action
                             // without touching the rest.
                             if (value.Equals("destory"))
                             {
-                                Destroy(xxx.gameObject);
+                                Destroy(flyertran.gameObject);
                                 return;
                             }
                             // Type 1 drives the projectile's own animator and type 2 a full skill
                             // animator on the object, such as a summon. Other types do nothing.
                             if (type == 1)
                             {
-                                xxx.GetComponent<FlyerAnimCenter>().playSkillAnim(value);
+                                flyertran.GetComponent<FlyerAnimCenter>().playSkillAnim(value);
                             }
                             else if (type == 2)
                             {
-                                xxx.GetComponent<SkillAnimCenterAction>().playSkillAnim(Skill.Normal, value);
+                                flyertran.GetComponent<SkillAnimCenterAction>().playSkillAnim(Skill.Normal, value);
                             }
 
                         }
@@ -1072,47 +1072,47 @@ namespace Action
             distance.V2Start = new Vector2(-x, y);
             distance.V2End = new Vector2(x, -y);
             distance.Tran = transform;
-            Transform nn = null;
+            Transform target = null;
             if (type == 0)
             {
                 distance.Layers = state.getattackLayer(1);
-                List<Transform> ss = this.distance.getTransformByLayer(distance);
-                if (ss != null && ss.Count > 0)
+                List<Transform> targets = this.distance.getTransformByLayer(distance);
+                if (targets != null && targets.Count > 0)
                 {
-                    nn = this.distance.getTransformNearly(transform, ss);
+                    target = this.distance.getTransformNearly(transform, targets);
                 }
                 else
                 {
                     distance.Layers = state.getattackLayer(0);
-                    ss = this.distance.getTransformByLayer(distance);
-                    if (ss != null && ss.Count > 0)
+                    targets = this.distance.getTransformByLayer(distance);
+                    if (targets != null && targets.Count > 0)
                     {
-                        nn = this.distance.getTransformNearly(transform, ss);
+                        target = this.distance.getTransformNearly(transform, targets);
                     }
                 }
             }
             else if (type == 1)
             {
                 distance.Layers = state.getfriendLayer(1);
-                List<Transform> ss = this.distance.getTransformByLayer(distance);
-                if (ss != null && ss.Count > 0)
+                List<Transform> targets = this.distance.getTransformByLayer(distance);
+                if (targets != null && targets.Count > 0)
                 {
-                    nn = this.distance.getTransformNearly(transform, ss);
+                    target = this.distance.getTransformNearly(transform, targets);
                 }
                 else
                 {
                     distance.Layers = state.getfriendLayer(0);
-                    ss = this.distance.getTransformByLayer(distance);
-                    if (ss != null && ss.Count > 0)
+                    targets = this.distance.getTransformByLayer(distance);
+                    if (targets != null && targets.Count > 0)
                     {
-                        nn = this.distance.getTransformNearly(transform, ss);
+                        target = this.distance.getTransformNearly(transform, targets);
                     }
                 }
             }
             // If nobody is found, the caster stays where it is.
-            if (nn != null)
+            if (target != null)
             {
-                transform.position = nn.position;
+                transform.position = target.position;
             }
         }
     }
