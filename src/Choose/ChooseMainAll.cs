@@ -83,7 +83,7 @@ namespace Choose
             for (int i = 0; i < personlist.Count; i++)
             {
                 MapT<string, string> mapc = personlist[i];
-                GameObject child = Instantiate(persons, personchtran, true) as GameObject;
+                GameObject child = Instantiate(persons, personchtran, true);
                 child.name = "personchoose" + i;
                 Personbtn personbtn = child.AddComponent<Personbtn>();
                 personbtn.init(mapc);

@@ -64,7 +64,7 @@ namespace Frame
 
 
             GameObject mapletfright = ResourcesManager.current.getGameObject("BaseModel/Map");
-            GameObject map = GameObject.Instantiate(mapletfright) as GameObject;
+            GameObject map = GameObject.Instantiate(mapletfright);
             MapModel mapModel = map.GetComponent<MapModel>();
             mapModel.setWall(FileReadManager.readPicfile(wall));
             mapModel.setFloor(FileReadManager.readPicfile(floor));
@@ -84,7 +84,7 @@ namespace Frame
                     float width = FrameMain.changeStringtoFloat(mapx.getValue("width"));
                     float height = FrameMain.changeStringtoFloat(mapx.getValue("height"));
 
-                    GameObject mapexchild = GameObject.Instantiate(mapex, new Vector3(pox, poy, 0f), Quaternion.identity) as GameObject;
+                    GameObject mapexchild = GameObject.Instantiate(mapex, new Vector3(pox, poy, 0f), Quaternion.identity);
 
                     Sprite spritemapex = FileReadManager.readPicfile(expic);
 
