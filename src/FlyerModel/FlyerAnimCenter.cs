@@ -46,8 +46,7 @@ namespace FlyerModel {
             // The frame list is only replaced when the data map passes dataformatJudge; with the
             // current checks it always returns true.
             skilldatamap = flyerForm.getskilldatamap(skillid);
-            bool flag = dataaction.dataformatJudge(skilldatamap);
-            if (flag)
+            if (dataaction.dataformatJudge(skilldatamap))
             {
                 skillframemap = flyerForm.getskillframemap(skillid);
                 // Any running timer is cancelled first so two timers never step the same index.

@@ -63,7 +63,7 @@ namespace FlyerModel
             {
                 return true;
             }
-            if (data is MapT<string, string> && data.getLength() <= 0)
+            if (data.getLength() <= 0)
             {
                 return true;
             }
@@ -130,7 +130,7 @@ namespace FlyerModel
             float count = Frame.FrameMain.changeStringtoFloat(model.Values.getValue("value"));
             int aim = Frame.FrameMain.changeStringtoInt(model.Values.getValue("target"));
             string method = model.Values.getValue("method");
-            int type1 = Frame.FrameMain.changeStringtoInt(model.Values.getValue("aim"));
+            int aimtype = Frame.FrameMain.changeStringtoInt(model.Values.getValue("aim"));
 
 
             //一次攻击数据
@@ -193,7 +193,7 @@ namespace FlyerModel
             List<Transform> trans = new List<Transform>();
             // aim value 1 hits only the owner's Animtran and only when it is a separate transform
             // from the owner itself.
-            if (type1==1) {
+            if (aimtype==1) {
                 //是否是本体
                 if (flyer.Transform != flyer.Animtran)
                 {

@@ -210,17 +210,15 @@ namespace FlyerModel
             int change = FrameMain.changeStringtoInt(model.Values.getValue("change"));
             int turn = FrameMain.changeStringtoInt(model.Values.getValue("turn"));
 
-            float speedv2 = speed;
-
             // Only change values 1 and 2 start a new mover; any other value just stops movement.
             if (change == 1)
             {
 
-                gameObject.AddComponent<MoveAction>().moveflyer(transform, turn, speedv2, time);
+                gameObject.AddComponent<MoveAction>().moveflyer(transform, turn, speed, time);
             }
             else if(change == 2)
             {
-                gameObject.AddComponent<MoveAction>().moveflyerB(transform, turn, speedv2, time, flyerMain.Flyer.Tags);
+                gameObject.AddComponent<MoveAction>().moveflyerB(transform, turn, speed, time, flyerMain.Flyer.Tags);
             }
 
         }
