@@ -139,8 +139,7 @@ namespace Frame
         {
             try
             {
-                int hpdelete = int.Parse(str.Trim());
-                return hpdelete;
+                return int.Parse(str.Trim());
             }
             catch (Exception e)
             {
@@ -153,8 +152,7 @@ namespace Frame
         {
             try
             {
-                float hpdelete = float.Parse(str.Trim(), CultureInfo.InvariantCulture);
-                return hpdelete;
+                return float.Parse(str.Trim(), CultureInfo.InvariantCulture);
             }
             catch (Exception e)
             {

@@ -49,8 +49,7 @@ namespace Practice
         //设置头像
         public void settitleImage(string path)
         {
-            Sprite _sp = FileReadManager.readPicfile(path);
-            titleImage.sprite = _sp;
+            titleImage.sprite = FileReadManager.readPicfile(path);
         }
 
         //设置血量

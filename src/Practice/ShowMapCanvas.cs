@@ -40,9 +40,8 @@ namespace Practice
         void Start()
         {
             mapParent = transform;
-            var nn = mapParent.transform;
-            float xm = nn.localScale.x;
-            float ym = nn.localScale.y;
+            float xm = mapParent.localScale.x;
+            float ym = mapParent.localScale.y;
             // Scale is minimap size over world span, times the local scale over 1.5. For a
             // 200-wide map, a 20-unit world and scale 1.5, that gives 10 per unit.
             xlose = mapx / Mathf.Abs(v2left.x - v2right.x) * (xm / 1.5f);

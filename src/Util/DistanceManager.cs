@@ -35,8 +35,7 @@ namespace Util{
             Vector2 v2 = distance.Tran.position;
             // Physics2D.OverlapAreaAll takes two opposite corners in world space, so the area is
             // the offsets added to the owner's position.
-            Collider2D[] allcolliders = Physics2D.OverlapAreaAll(v2 + distance.V2Start, v2 + distance.V2End);          
-            return allcolliders;
+            return Physics2D.OverlapAreaAll(v2 + distance.V2Start, v2 + distance.V2End);
         }
         /// <summary>
         /// Returns null for a null or empty list; on equal distances the earlier entry wins.
@@ -127,19 +126,15 @@ namespace Util{
         }
         public Transform getTransformNearly(Transform tran, List<Transform> trans)
         {
-            Transform nearlytran = getNearlyTransform(trans, tran);
-            return nearlytran;
+            return getNearlyTransform(trans, tran);
         }
         public float TwoPointDistance3D(Vector3 p1, Vector3 p2)
         {
-
-            float distance = Mathf.Sqrt((p1.x - p2.x) * (p1.x - p2.x) + (p1.y - p2.y) * (p1.y - p2.y) + (p1.z - p2.z) * (p1.z - p2.z));
-            return distance;
+            return Mathf.Sqrt((p1.x - p2.x) * (p1.x - p2.x) + (p1.y - p2.y) * (p1.y - p2.y) + (p1.z - p2.z) * (p1.z - p2.z));
         }
         public float TwoPointDistance2D(Vector2 p1, Vector2 p2)
         {
-            float distance = Mathf.Sqrt((p1.x - p2.x) * (p1.x - p2.x) + (p1.y - p2.y) * (p1.y - p2.y));
-            return distance;
+            return Mathf.Sqrt((p1.x - p2.x) * (p1.x - p2.x) + (p1.y - p2.y) * (p1.y - p2.y));
         }
         /// <summary>
         /// True when the target lies within v2.x horizontally and v2.y vertically. Turn faces the
@@ -189,8 +184,7 @@ namespace Util{
         /// </summary>
         public Vector2 PositionFindChange(Transform tran, Vector2 v2, Turn turn)
         {
-            Vector2 vv2;
-            vv2 = new Vector2();
+            Vector2 vv2 = new Vector2();
             Vector2 mypoint = tran.position;
             if (turn == Turn.FTurn)
             {
