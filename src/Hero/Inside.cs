@@ -35,7 +35,7 @@ namespace Hero
             inSideEntrust.impHP += impHP;
             inSideEntrust.changeHPT += changeHPT;
             inSideEntrust.changeDDP += changeDDP;
-            // Coin, level, cooldown and crit handlers are subscribed 0.2 s late, so that the State
+            // Coin, level, cooldown and rage handlers are subscribed 0.2 s late, so that the State
             // type has been set before it is checked.
             Invoke("starthero", 0.2f);
         }
@@ -333,7 +333,7 @@ namespace Hero
             cdtimebefore();
             if (inside.Bfb)
             {
-                // A percentage crit gain is taken from the current crit value.
+                // A percentage rage gain is taken from the rage maximum.
                 cdtime.addckl(cdtime.getCKLB()*inside.Count);
             }
             else

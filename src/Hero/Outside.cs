@@ -106,7 +106,7 @@ namespace Hero {
             float finishhurt = adchangehurt + apchangehurt + mphurt  + truehurt;
             self.delHP(finishhurt);
             ui.ASUIHPchange(attack.Transform, attack.SkillId, -1 * finishhurt);
-            // The target gains 15 % of its mitigated damage, capped at 160, as crit charge (160 is
+            // The target gains 15 % of its mitigated damage, capped at 160, as rage (160 is
             // reached at about 1067 damage).
             float endkillc = (adchangehurt + apchangehurt) * 0.15f;
             if (endkillc > 160)
