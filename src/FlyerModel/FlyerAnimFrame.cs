@@ -27,7 +27,6 @@ namespace FlyerModel
         private FlyerAnimData animdata;
 
         private string animname;
-        private static Dictionary<string, int> cl;
         /// <summary>
         /// Depends on FlyerForm having been filled by init before Start runs, since getlife reads
         /// lifemap.
