@@ -62,7 +62,7 @@ namespace Practice
             foreach (MapT<string, string> item in redlist)
             {
                 int index = Frame.FrameMain.changeStringtoInt(item.getValue("index"));
-                string name = item.getValue("name"); ;
+                string name = item.getValue("name");
                 flogintred.put(index, name);
             }
             List<MapT<string, string>> bluelist = Frame.MapSize.current.Blueflogname;

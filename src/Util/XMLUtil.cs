@@ -529,8 +529,6 @@ namespace Util
 		MapT<string, string> map1 = new MapT<string, string>();
 		System.Xml.XmlNode xmlNode = doc.SelectSingleNode("persons");
 
-		// This list is built but never filled or returned.
-		System.Collections.Generic.List<MapT<string, string>> list = new System.Collections.Generic.List<MapT<string, string>>();
 		if(xmlNode != null && xmlNode.ChildNodes.Count > 0)
 		{
 			foreach(System.Xml.XmlNode n in xmlNode.ChildNodes)
