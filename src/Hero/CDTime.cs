@@ -387,7 +387,7 @@ namespace  Hero
         /// <summary>
         /// 按比例满值比例 加
         /// </summary>
-        /// <param name="ckl"></param>
+        /// <param name="cklB"></param>
         public void addcklB(float cklB)
         {
             this.ckl += cklB * this.cklB;
