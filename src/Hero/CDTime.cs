@@ -498,7 +498,7 @@ namespace  Hero
                     re = skill1time >= skill1cd * (1f - cdlose);
                     break;
                 case Skill.Skill2:
-                    re = skill2time >= skill2cd * (1f - cdlose); ;
+                    re = skill2time >= skill2cd * (1f - cdlose);
 
                     break;
                 case Skill.Skill3:
