@@ -114,9 +114,9 @@ namespace Bot
         }
         private void desttc()
         {
-            HeroState state1 = new HeroState();
-            state1.Actionid = "destory";
-            OLController(state1);
+            HeroState heroState = new HeroState();
+            heroState.Actionid = "destory";
+            OLController(heroState);
         }
         private void pdv2end()
         {

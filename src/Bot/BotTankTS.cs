@@ -114,12 +114,12 @@ namespace Bot
                 if (online)
                 {
                     // The 0.5,0 offset is passed to AImoveTarget along with the target.
-                    Vector2 vector2 = distance.AImoveTarget(v2target,
+                    Vector2 v2 = distance.AImoveTarget(v2target,
                    new Vector2(0.5f, 0f));
-                    if (vector2 != oldv2)
+                    if (v2 != oldv2)
                     {
-                        OLAddController(vector2.x, vector2.y);
-                        oldv2 = vector2;
+                        OLAddController(v2.x, v2.y);
+                        oldv2 = v2;
                     }
                 }
                 else
@@ -176,8 +176,7 @@ namespace Bot
             {
                 return false;
             }
-            bool flag = distance.PDXandYin(transform, v2target, new Vector2(0.95f, 0.2f), Util.Turn.Turn);
-            return flag;
+            return distance.PDXandYin(transform, v2target, new Vector2(0.95f, 0.2f), Util.Turn.Turn);
         }
     }
 }
