@@ -14,7 +14,7 @@ namespace PersonForm
     public class SelfForm : MonoBehaviour
     {
         private MapT<string, string> selfMap;
-        private MapT<string, string> skillMap;
+        private MapT<string, string> uiMap;
 
         private MapT<string, MapT<string, string>> skilldatamap;
         private MapT<string, List<SkillModel>> skillframemap;
@@ -75,14 +75,14 @@ namespace PersonForm
             XmlNode node = xml.SelectSingleNode("person");
 
             XmlNode uinode = node.SelectSingleNode("ui");
-            skillMap = new MapT<string, string>();
+            uiMap = new MapT<string, string>();
             if (uinode!=null&&uinode.ChildNodes.Count > 0)
             {
                 foreach (XmlNode skillnode in uinode.ChildNodes)
                 {
                     string key = skillnode.Name;
                     string value = skillnode.InnerText;
-                    skillMap.put(key, value);
+                    uiMap.put(key, value);
                 }
             }
 
@@ -218,7 +218,7 @@ namespace PersonForm
         /// <returns></returns>
         public string getuititle()
         {
-            return skillMap.getValue("title");
+            return uiMap.getValue("title");
         }
 
         /// <summary>
@@ -227,7 +227,7 @@ namespace PersonForm
         /// <returns></returns>
         public string getpersonName()
         {
-            return skillMap.getValue("name");
+            return uiMap.getValue("name");
         }
 
         /// <summary>
