@@ -742,17 +742,17 @@ namespace Action
             Vector2 opposepos = distance.PositionFindChange(new Vector2(0.5f, 0), Turn.NoMod);
             Vector2 myselfpos = new Vector2(0.5f, 0);
             GameObject person = ResourcesManager.current.getGameObject("BaseModel/Person/Person");
-            GameObject pp = Instantiate(person, opposepos, transform.rotation);
+            GameObject summon = Instantiate(person, opposepos, transform.rotation);
             if (online)
             {
                 // The counter grows on each summon so repeated summons from one skill get distinct
                 // names. For example, object "A", skill "s1" and counter 0 give "As10".
-                pp.name = gameObject.name + skillid + flydataindex;
+                summon.name = gameObject.name + skillid + flydataindex;
                 flydataindex++;
             }
             flyerAction.flyerplay(transform, myselfpos, "suit/smk", false, false, skillid, Turn.Turn);
-            flyermapt.put(skill, new List<Transform> { pp.transform });
-            StartCoroutine(setbotperson(pp.transform, time));
+            flyermapt.put(skill, new List<Transform> { summon.transform });
+            StartCoroutine(setbotperson(summon.transform, time));
         }
         IEnumerator setbotperson(Transform esc, float time)
         {
@@ -804,14 +804,14 @@ namespace Action
             Turn turntype = centerAction.getTurn(turn);
             Vector2 opposepos = distance.PositionFindChange(transform, new Vector2(x, y), turntype);
             GameObject person = ResourcesManager.current.getGameObject("BaseModel/Person/Tank");
-            GameObject pp = Instantiate(person, opposepos, transform.rotation);
+            GameObject summon = Instantiate(person, opposepos, transform.rotation);
             if (online)
             {
-                pp.name = gameObject.name + skillid + flydataindex;
+                summon.name = gameObject.name + skillid + flydataindex;
                 flydataindex++;
             }
-            flyermapt.put(skill, new List<Transform> { pp.transform });
-            StartCoroutine(setflydata(pp.transform, time, path, canmove));
+            flyermapt.put(skill, new List<Transform> { summon.transform });
+            StartCoroutine(setflydata(summon.transform, time, path, canmove));
         }
         IEnumerator setflydata(Transform esc, float time, string value,int canmove)
         {

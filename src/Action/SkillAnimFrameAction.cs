@@ -229,8 +229,8 @@ namespace Action
         {
             // rotation.y here is the quaternion component, not an Euler angle. It is 0 only when
             // facing 0 degrees, so this toggles between facing 0 and 180.
-            float cult=transform.rotation.y;
-            if(cult==0){
+            float rot=transform.rotation.y;
+            if(rot==0){
                 transform.rotation=Quaternion.Euler(0,180f,0);
             }else{
                 transform.rotation=Quaternion.Euler(0,0,0);
