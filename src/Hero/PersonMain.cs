@@ -114,7 +114,7 @@ namespace Hero
         /// <summary>
         /// 这里才是真正的初始化代码
         /// </summary>
-        public void initset(Belong belong, Controller collor, string path)
+        public void initset(Belong belong, Controller controller, string path)
         {
             GetComponent<PersonForm.SelfForm>().init(path);
             // Side setup is delayed 0.1 s, so the tag, layer and state.Belong are not set when
@@ -145,7 +145,7 @@ namespace Hero
             //添加商店组件
             addcompent<ShopPerson>();
             // Only a player-controlled unit gets the camera to follow it.
-            if (collor == Controller.Man)
+            if (controller == Controller.Man)
             {
                 state.Controller = Controller.Man;
                 if (Camera.main != null)
@@ -155,7 +155,7 @@ namespace Hero
             }
             else
             {
-                state.Controller = collor;
+                state.Controller = controller;
             }
             // This must stay later than the 0.1 s side setup; otherwise state.Belong still holds
             // its default and Red/Blue units get no marker.

@@ -68,10 +68,10 @@ namespace Hero
         }
 
         //服务器发起初始化
-        public void initset(Belong belong, Controller collor, string path)
+        public void initset(Belong belong, Controller controller, string path)
         {
             this.GetComponent<SelfForm>().init(path);
-            state.Controller = collor;
+            state.Controller = controller;
             switch (belong)
             {
                 case Belong.Reds:
