@@ -23,7 +23,7 @@ public class ClientModel : MonoBehaviour
     {
         string ip = inputipjy.text;
         //连接
-        SocketClient.instance.ClientConnect(ip, 7778, connectionaction);
+        SocketClient.instance.ClientConnect(ip, OLStatic.Port, connectionaction);
     }
     private void connectionaction(string msg)
     {

@@ -43,8 +43,8 @@ public class OLMenuMain : MonoBehaviour
 
     void btnhostaction()
     {
-        // Port 7778 here must match the port hostaction uses to connect.
-        SocketServer.getInstance().ServerInit(7778,hostaction);
+        // The port here must match the port hostaction uses to connect.
+        SocketServer.getInstance().ServerInit(OLStatic.Port,hostaction);
     }
 
     void hostaction(string msg)
@@ -57,7 +57,7 @@ public class OLMenuMain : MonoBehaviour
             leftmenu.gameObject.SetActive(false);
             // The host joins its own server over loopback; if that connection fails, hostaction2
             // shuts the server down again.
-            SocketClient.instance.ClientConnect("127.0.0.1",7778, hostaction2);
+            SocketClient.instance.ClientConnect("127.0.0.1",OLStatic.Port, hostaction2);
         }
     }
 
@@ -75,7 +75,7 @@ public class OLMenuMain : MonoBehaviour
 
     void btnserveraction()
     {
-        SocketServer.getInstance().ServerInit(7778,serveraction);
+        SocketServer.getInstance().ServerInit(OLStatic.Port,serveraction);
     }
 
     /**
