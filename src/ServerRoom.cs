@@ -17,7 +17,7 @@ public class ServerRoom
     private MapT<string, string> plsseat;
     //Bot座位set
     private MapT<string, string> botsseat;
-    private int Limit;
+    private int limit;
     /// <summary>
     /// Lists and maps start empty rather than null, so callers can add without null checks.
     /// </summary>
@@ -33,9 +33,9 @@ public class ServerRoom
     public List<string> Bots { get => bots; set => bots = value; }
     public string RoomMessage { get => roomMessage; set => roomMessage = value; }
     /// <summary>
-    /// Limit1 exposes the Limit field; nothing here enforces it against the list sizes.
+    /// Limit exposes the limit field; nothing here enforces it against the list sizes.
     /// </summary>
-    public int Limit1 { get => Limit; set => Limit = value; }
+    public int Limit { get => limit; set => limit = value; }
     public MapT<string, string> Plsseat { get => plsseat; set => plsseat = value; }
     public MapT<string, string> Botsseat { get => botsseat; set => botsseat = value; }
 }

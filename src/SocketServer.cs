@@ -334,7 +334,7 @@ public class SocketServer : MonoBehaviour
     void roomsizesync(ServerRoom room)
     {
         int size = room.Pls.Count + room.Bots.Count;
-        int limit = room.Limit1;
+        int limit = room.Limit;
         string roomid = room.Roomid;
         if (size < limit)
         {
@@ -504,7 +504,7 @@ public class SocketServer : MonoBehaviour
         showroomids.Add(roomid);
         ServerRoom room = new ServerRoom();
         room.Roomid = roomid;
-        room.Limit1 = limit;
+        room.Limit = limit;
         room.RoomMessage = msg;
         roommapT.put(roomid, room);
         if (clientmapt.containerKey(rid))
@@ -522,7 +522,7 @@ public class SocketServer : MonoBehaviour
     {
         ServerRoom room = roommapT.getValue(roomid);
         int size = room.Pls.Count + room.Bots.Count;
-        int limit = room.Limit1;
+        int limit = room.Limit;
         if (size >= limit)
         {
             //房间已满
