@@ -181,15 +181,13 @@ public class OLFrameMain:MonoBehaviour
     /// </summary>
     public static int floattoint(float z)
     {
-        int ce = (int)(z * 100);
-        return ce;
+        return (int)(z * 100);
     }
     public static float inttofloat(int x)
     {
         
         // Inverse scale: 199 gives 1.99; precision below 0.01 is gone.
-        float ce = x * 0.01f;
-        return ce;
+        return x * 0.01f;
     }
     //转成BYTE数组
     public static byte[] GetDataBytesWithLengthInfo(string data)

@@ -33,8 +33,7 @@ public class SocketClient : MonoBehaviour
     //获取时间
     long gettime()
     {
-        long ret = DateTime.Now.Ticks;
-        return ret;
+        return DateTime.Now.Ticks;
     }
     /// <summary>
     /// 连接到服务端
@@ -57,7 +56,6 @@ public class SocketClient : MonoBehaviour
             serverEnd = serveripend;
             ThreadPool.QueueUserWorkItem(new WaitCallback(Received), null);
             Debug.Log("连接成功");
-            long l=gettime();
             // Handshake datagram carries a tick count as its id, since Olid is not yet known; the
             // server's connect reply sets Olid.
             SendConnect(gettime()+"#connect");

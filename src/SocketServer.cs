@@ -78,8 +78,7 @@ public class SocketServer : MonoBehaviour
     }
     long gettime()
     {
-        long mile = System.DateTime.Now.Ticks;
-        return mile;
+        return System.DateTime.Now.Ticks;
     }
 
     /// <summary>
