@@ -96,8 +96,8 @@ public class SocketClientMethod : MonoBehaviour
                 {
                     string jsonstr = strs[2];
                     
-                    Room object1 = JsonConvert.DeserializeObject<Room>(jsonstr);
-                    OLFrameMain.current.Room = object1;
+                    Room room = JsonConvert.DeserializeObject<Room>(jsonstr);
+                    OLFrameMain.current.Room = room;
                 }
                 // Runs on the receive thread; FrameMain gets the model before the queued initRoom
                 // runs on the main thread.
@@ -116,11 +116,11 @@ public class SocketClientMethod : MonoBehaviour
             case "setroomseat":
                 string jsonstr2 = strs[1];
                 // Each list entry is itself a JSON string holding one RoomSeat.
-                List<string> object2 = JsonConvert.DeserializeObject<List<string>>(jsonstr2);
+                List<string> seatjsons = JsonConvert.DeserializeObject<List<string>>(jsonstr2);
                 List<RoomSeat> myroomseats = new List<RoomSeat>();
-                for (int j = 0; j < object2.Count; j++)
+                for (int j = 0; j < seatjsons.Count; j++)
                 {
-                    RoomSeat myroomseat = JsonConvert.DeserializeObject<RoomSeat>(object2[j]);
+                    RoomSeat myroomseat = JsonConvert.DeserializeObject<RoomSeat>(seatjsons[j]);
                     myroomseats.Add(myroomseat);
                 }
                 OLFrameMain.current.Roomseats = myroomseats;
@@ -131,11 +131,11 @@ public class SocketClientMethod : MonoBehaviour
                 break;
             case "setroomseathero":
                 string jsonstr3 = strs[1];
-                List<string> object3 = JsonConvert.DeserializeObject<List<string>>(jsonstr3);
+                List<string> heroseatjsons = JsonConvert.DeserializeObject<List<string>>(jsonstr3);
                 List<RoomSeat> myroomseats1 = new List<RoomSeat>();
-                for (int j = 0; j < object3.Count; j++)
+                for (int j = 0; j < heroseatjsons.Count; j++)
                 {
-                    RoomSeat myroomseat = JsonConvert.DeserializeObject<RoomSeat>(object3[j]);
+                    RoomSeat myroomseat = JsonConvert.DeserializeObject<RoomSeat>(heroseatjsons[j]);
                     myroomseats1.Add(myroomseat);
                 }
                 OLFrameMain.current.Roomseats = myroomseats1;
@@ -145,8 +145,7 @@ public class SocketClientMethod : MonoBehaviour
                 methodquery.Enqueue(strs[0]);
                 break;
             case "personsync":
-                // The mid field is read but routing uses the Id inside the JSON.
-                string mid = strs[1];
+                // The id field strs[1] is not read; routing uses the Id inside the JSON.
                 string jsonstr4 = strs[2];
                 HeroTB heroTB = JsonConvert.DeserializeObject<HeroTB>(jsonstr4);
                 // Lists are created on first message, so getheromm throws for ids that never sent
@@ -159,7 +158,6 @@ public class SocketClientMethod : MonoBehaviour
                  
                 break;
             case "personstatesync":
-                string mid1 = strs[1];
                 string jsonstr5 = strs[2];
                 HeroState heroState = JsonConvert.DeserializeObject<HeroState>(jsonstr5);
                 if (!herostmapt.containerKey(heroState.Id))
@@ -185,10 +183,10 @@ public class SocketClientMethod : MonoBehaviour
         try
         {
             // Handles at most one queued event per frame, so bursts are spread over frames.
-            string heroTBstr;
-            if (methodquery.TryDequeue(out heroTBstr))
+            string methodname;
+            if (methodquery.TryDequeue(out methodname))
             {
-                switch (heroTBstr)
+                switch (methodname)
                 {
                     case "practiclechange":
                         SceneManager.LoadScene("olPractice");
