@@ -64,41 +64,41 @@ public class HeroStateController : MonoBehaviour
         }
         for (int i = 0; i < list.Count; i++)
         {
-            HeroState schm = list[i];
+            HeroState herostate = list[i];
             // Only hp is taken from the server; level, experience and coins keep their local
             // values.
-            self.oltb(OLFrameMain.inttofloat(schm.Hp1), self.getLv(), self.getLvcs(), self.getCoin());
+            self.oltb(OLFrameMain.inttofloat(herostate.Hp1), self.getLv(), self.getLvcs(), self.getCoin());
             // Parse throws if the state name is not a Nowstate member.
-            state.Nowstate = (Nowstate)System.Enum.Parse(typeof(Nowstate), schm.State);
-            switch (schm.Actionid)
+            state.Nowstate = (Nowstate)System.Enum.Parse(typeof(Nowstate), herostate.State);
+            switch (herostate.Actionid)
             {
                 case "syncanim":
-                    Hero.Skill skill1 = (Hero.Skill)System.Enum.Parse(typeof(Hero.Skill), schm.Skill);
-                    string skillid1 = schm.SkillId;
-                    centerAction.playSkillAnim(skill1, skillid1);
+                    Hero.Skill skill = (Hero.Skill)System.Enum.Parse(typeof(Hero.Skill), herostate.Skill);
+                    string skillid = herostate.SkillId;
+                    centerAction.playSkillAnim(skill, skillid);
                     break;
                 case "hurtnattack":
                     Hero.HealthAttack hha = new HealthAttack();
-                    hha.Transform = OLFrameMain.current.StringtoTran(schm.Transformid);
-                    hha.SkillId = schm.SkillId;
-                    hha.Adhurt = OLFrameMain.inttofloat(schm.Adhurt);
-                    hha.Pphurt = OLFrameMain.inttofloat(schm.Pphurt);
-                    hha.Mphurt = OLFrameMain.inttofloat(schm.Mphurt);
-                    hha.Truehurt = OLFrameMain.inttofloat(schm.Truehurt);
-                    hha.IgnoreDpp = OLFrameMain.inttofloat(schm.IgnoreDpp);
-                    hha.Suitname = schm.Suitname;
+                    hha.Transform = OLFrameMain.current.StringtoTran(herostate.Transformid);
+                    hha.SkillId = herostate.SkillId;
+                    hha.Adhurt = OLFrameMain.inttofloat(herostate.Adhurt);
+                    hha.Pphurt = OLFrameMain.inttofloat(herostate.Pphurt);
+                    hha.Mphurt = OLFrameMain.inttofloat(herostate.Mphurt);
+                    hha.Truehurt = OLFrameMain.inttofloat(herostate.Truehurt);
+                    hha.IgnoreDpp = OLFrameMain.inttofloat(herostate.IgnoreDpp);
+                    hha.Suitname = herostate.Suitname;
                     outside.OLASHurtForNattack(hha);
                     break;
                 case "hurtskill":
                     Hero.HealthAttack hha1 = new HealthAttack();
-                    hha1.Transform = OLFrameMain.current.StringtoTran(schm.Transformid);
-                    hha1.SkillId = schm.SkillId;
-                    hha1.Adhurt = OLFrameMain.inttofloat(schm.Adhurt);
-                    hha1.Pphurt = OLFrameMain.inttofloat(schm.Pphurt);
-                    hha1.Mphurt = OLFrameMain.inttofloat(schm.Mphurt);
-                    hha1.Truehurt = OLFrameMain.inttofloat(schm.Truehurt);
-                    hha1.IgnoreDpp = OLFrameMain.inttofloat(schm.IgnoreDpp);
-                    hha1.Suitname = schm.Suitname;
+                    hha1.Transform = OLFrameMain.current.StringtoTran(herostate.Transformid);
+                    hha1.SkillId = herostate.SkillId;
+                    hha1.Adhurt = OLFrameMain.inttofloat(herostate.Adhurt);
+                    hha1.Pphurt = OLFrameMain.inttofloat(herostate.Pphurt);
+                    hha1.Mphurt = OLFrameMain.inttofloat(herostate.Mphurt);
+                    hha1.Truehurt = OLFrameMain.inttofloat(herostate.Truehurt);
+                    hha1.IgnoreDpp = OLFrameMain.inttofloat(herostate.IgnoreDpp);
+                    hha1.Suitname = herostate.Suitname;
                     outside.OLASHurtForSkill(hha1);
                     break;
                 case "destory":
