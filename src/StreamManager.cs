@@ -32,9 +32,9 @@ public class StreamManager
             if (!maptassetcenter.containerKey(file) || maptassetcenter.getValue(file) == null)
             {
                 string assetpath = "AssetsBundle/Android/" + file + ".assetbundle";
-                AssetBundle temp= AndroidAssetLoadSDK.LoadAssetBundle(assetpath);
+                AssetBundle bundle= AndroidAssetLoadSDK.LoadAssetBundle(assetpath);
                 //将包存起来
-                maptassetcenter.put(file, temp);
+                maptassetcenter.put(file, bundle);
 
             }
         }
@@ -47,9 +47,9 @@ public class StreamManager
 
                 // On non-Android platforms the bundle is still read from the Android folder under
                 // the streaming assets path.
-                AssetBundle temp = AssetBundle.LoadFromFile(path);
+                AssetBundle bundle = AssetBundle.LoadFromFile(path);
                 //将包存起来
-                maptassetcenter.put(file, temp);
+                maptassetcenter.put(file, bundle);
             }
         }
         
