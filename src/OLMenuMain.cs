@@ -55,13 +55,13 @@ public class OLMenuMain : MonoBehaviour
         {
             cleanright();
             leftmenu.gameObject.SetActive(false);
-            // The host joins its own server over loopback; if that connection fails, hostaction2
+            // The host joins its own server over loopback; if that connection fails, hostconnectaction
             // shuts the server down again.
-            SocketClient.instance.ClientConnect("127.0.0.1",OLStatic.Port, hostaction2);
+            SocketClient.instance.ClientConnect("127.0.0.1",OLStatic.Port, hostconnectaction);
         }
     }
 
-     void hostaction2(string msg)
+     void hostconnectaction(string msg)
     {
         if (msg.Equals("1"))
         {
